@@ -69,8 +69,8 @@ namespace TelnoRen.Helper
         private const string WPfx = "W";
         private const string TblFx = "TRND";
         /// <summary>
-        /// Collection names take the form prefix-slot-language-TRND, e.g. slot 3 and "en" give
-        /// "S-3-en-TRND".
+        /// Collection names take the form prefix_slot_language_TRND, e.g. slot 3 and "en" give
+        /// "S_3_en_TRND".
         /// </summary>
         internal static string SCName(this Int32 aid, string lng)
         {
@@ -84,7 +84,7 @@ namespace TelnoRen.Helper
 
         private static string Format(string pfx, int aid, string lng, string tbl)
         {
-            return "{0}-{1}-{2}-{3}".SafeFormat(pfx, aid, lng, tbl);
+            return "{0}_{1}_{2}_{3}".SafeFormat(pfx, aid, lng, tbl);
         }
 
         internal static List<Sequence> TS(this _DepLDB_Wrp w, string cn, int max)

@@ -1,0 +1,7 @@
+namespace Syrira.Infra.CommonUtilities
+{
+    public enum SyriraDatabase
+    {
+        LinkDatabase
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+
+namespace Syrira.Infra.CommonUtilities
+{
+    public static class SyriraPathExtensions
+    {
+        /// <summary>
+        /// The root of every data folder, from the setting SyriraDataRoot; tests and tries point it
+        /// at a folder of their own.
+        /// </summary>
+        public static string DataRootFolder { get; set; } = SyriraSettings.Read("SyriraDataRoot",
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Syrira"));
+
+        /// <summary>
+        /// A folder under the data root, created when missing.
+        /// </summary>
+        public static string DataFolder(string name)
+        {
+            return Directory.CreateDirectory(Path.Combine(DataRootFolder, name)).FullName;
+        }
+
+        public static string DatabaseFullPath(SyriraDatabase database)
+        {
+            return Path.Combine(DataFolder("Databases"), database + ".db");
+        }
+
+        public static string SyriraLinkDBExportFullFilePath()
+        {
+            return Path.Combine(DataFolder("Exports"), "LinkDatabase.export");
+        }
+    }
+}
