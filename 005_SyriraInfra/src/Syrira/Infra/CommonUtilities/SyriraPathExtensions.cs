@@ -20,6 +20,14 @@ namespace Syrira.Infra.CommonUtilities
             return Directory.CreateDirectory(Path.Combine(DataRootFolder, name)).FullName;
         }
 
+        /// <summary>
+        /// Where each configuration section is kept, as a JSON file named after its record type.
+        /// </summary>
+        public static string ConfigurationFolder()
+        {
+            return DataFolder("Configuration");
+        }
+
         public static string DatabaseFullPath(SyriraDatabase database)
         {
             return Path.Combine(DataFolder("Databases"), database + ".db");
