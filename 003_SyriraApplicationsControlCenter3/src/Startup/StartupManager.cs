@@ -1,4 +1,4 @@
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using Syrira.Adapter.CentralWcfConnector.Utilities;
 using Syrira.Applications.ControlCenter3.Core.Managers.Activation;
 using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;

@@ -8,6 +8,7 @@ using Syrira.Applications.ControlCenter3.UI.Controllers.A_Welcome.A_PredictionPr
 using Syrira.Applications.ControlCenter3.UI.Controllers.A_Welcome.B_Tutorial;
 using Syrira.Applications.ControlCenter3.UI.Controllers.A_Welcome.C_StartSyriraing;
 using Syrira.Applications.ControlCenter3.Core.Extensions;
+using Syrira.Applications.TelneRen2.Artifacts;
 using System.Windows.Controls;
 
 namespace Syrira.Applications.ControlCenter3.UI.Controllers.A_Welcome

@@ -1,6 +1,5 @@
 using Syrira.Applications.ControlCenter3.Core.Managers;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
-using Syrira.Infra.PortableLibrary.ControlCenter.Controls;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;
 
 

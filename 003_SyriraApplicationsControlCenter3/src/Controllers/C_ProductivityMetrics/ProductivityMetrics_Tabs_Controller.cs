@@ -2,7 +2,6 @@
 
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.UI.UI.Dialogs;
-using Syrira.Applications.ControlCenter3.UI.VisualWindow;
 using Syrira.Infra.CommonUtilities;
 using System.Windows.Forms;
 

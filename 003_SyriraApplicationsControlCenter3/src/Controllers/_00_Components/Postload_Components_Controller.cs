@@ -1,6 +1,5 @@
 namespace Syrira.Applications.ControlCenter3.UI.Controllers._00_Components
 {
-    using Syrira.Applications.ControlCenter3.Core.Controllers;
     using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query;
     using Syrira.Applications.ControlCenter3.Core.Managers.LAM;
     using Syrira.Applications.ControlCenter3.Core.Managers.UninstallBuilder;

@@ -1,6 +1,5 @@
 namespace Syrira.Applications.ControlCenter3.UI.Controllers._03_Anywhere
 {
-    using Syrira.Applications.ControlCenter3.Core.Controllers;
     using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
     using Syrira.Applications.ControlCenter3.UI.UI.Anywhere;
     using Syrira.Infra.CommonUtilities;

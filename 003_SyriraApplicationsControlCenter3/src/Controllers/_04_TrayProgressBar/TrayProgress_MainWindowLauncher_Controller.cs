@@ -1,6 +1,5 @@
 namespace Syrira.Applications.ControlCenter3.UI.Controllers._04_TrayProgressBar
 {
-    using Syrira.Applications.ControlCenter3.Core.Controllers;
     using Syrira.Applications.ControlCenter3.Core.Managers.TrayProgressBar;
     using Syrira.Applications.ControlCenter3.UI.UI.TrayProgressBar;
     using Syrira.Infra.PortableLibrary.GraphicsExtensions;

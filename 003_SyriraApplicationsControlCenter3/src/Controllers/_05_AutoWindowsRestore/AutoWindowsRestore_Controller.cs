@@ -1,7 +1,7 @@
 namespace Syrira.Applications.ControlCenter3.UI.Controllers._05_AutoWindowsRestore
 {
-    using Syrira.Applications.ControlCenter3.Core.Controllers;
     using Syrira.Applications.ControlCenter3.Core.Extensions;
+    using Syrira.Applications.TelneRen2.Artifacts;
     using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
     using Syrira.Applications.ControlCenter3.UI.UI.Dialogs;
     using Syrira.Infra.PortableLibrary.GraphicsExtensions;

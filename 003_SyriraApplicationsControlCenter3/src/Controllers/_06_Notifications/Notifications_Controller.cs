@@ -1,6 +1,5 @@
 namespace Syrira.Applications.ControlCenter3.UI.Controllers._06_Notifications
 {
-    using Syrira.Applications.ControlCenter3.Core.Controllers;
     using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
     using Syrira.Applications.ControlCenter3.UI.UI.Notifications;
     using Syrira.Infra.PortableLibrary.GraphicsExtensions;

@@ -1,6 +1,5 @@
 namespace Syrira.Applications.ControlCenter3.UI.Controllers._07_Navigator
 {
-    using Syrira.Applications.ControlCenter3.Core.Controllers;
     using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
     using Syrira.Applications.ControlCenter3.UI.Controllers.D_PredictionProfile.D_ImportSettings;
     using Syrira.Infra.CommonExtensions;

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using Syrira.Applications.ControlCenter3.Core.Extensions;
+using Syrira.Applications.TelneRen2.Artifacts;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter;
 using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter.Utils;

@@ -2,6 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows;
 using Syrira.Applications.ControlCenter3.Core.Extensions;
+using Syrira.Applications.TelneRen2.Artifacts;
 using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter;
 using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter.Utils;
 using Syrira.Infra.CommonExtensions;

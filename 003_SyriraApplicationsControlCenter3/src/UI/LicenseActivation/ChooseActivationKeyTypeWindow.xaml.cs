@@ -1,4 +1,5 @@
 using Syrira.Applications.ControlCenter3.Core.Extensions;
+using Syrira.Applications.TelneRen2.Artifacts;
 using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using Syrira.Applications.ControlCenter3.UI.UI.Dialogs;
@@ -20,7 +21,7 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.LicenseActivation
         {
             InitializeComponent();
             this.UpdateWindowBordersBasedOnActivation();
-            this.CloseWindowBasedOnPressingTriggerKeys(closeOnEscape: true);
+            this.CloseWindowBasedOnPressingTriggerKeys(escape: true);
 
             #region Close the window by the button or by the "Escape" key 
             CornerXButton.Click += (s, a) =>

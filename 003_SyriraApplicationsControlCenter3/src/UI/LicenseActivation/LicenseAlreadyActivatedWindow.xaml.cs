@@ -1,4 +1,5 @@
 using Syrira.Applications.ControlCenter3.Core.Extensions;
+using Syrira.Applications.TelneRen2.Artifacts;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using Syrira.Infra.CommonUtilities.Web;
 using System.Windows;
@@ -12,7 +13,7 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.LicenseActivation
             InitializeComponent();
 
             this.UpdateWindowBordersBasedOnActivation();
-            this.CloseWindowBasedOnPressingTriggerKeys(pressEscape: true);
+            this.CloseWindowBasedOnPressingTriggerKeys(escape: true);
 
             CornerXButton.Click += (s, a) =>
             {

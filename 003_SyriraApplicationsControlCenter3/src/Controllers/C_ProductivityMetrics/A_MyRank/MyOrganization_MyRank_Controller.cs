@@ -137,7 +137,7 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.C_ProductivityMetric
             // Formats the elapsed time since the last sync. Anything under 25 minutes shows as
             // "Just Now"; for example, 3 hours shows as "3 Hours Ago".
             var howLongAgo = Cached_LastSync.RelativeToNow().TotalSeconds.EncodeTimeValueUpToDays();
-            if (howLongAgo.Unit == TimeUnit.Minute && howLongAgo.TimeValue < 25 )
+            if (howLongAgo.Unit == TimeUnit.Minutes && howLongAgo.TimeValue < 25 )
             {
                 W.MyOrganization_MyRank_MainCircle_LastSync_Value.Text = "Just Now";
                 W.MyOrganization_MyRank_MainCircle_LastSync_Unit.Text = string.Empty;

@@ -1,10 +1,7 @@
 using Syrira.Applications.ControlCenter3.Core.Extensions;
 using Syrira.Applications.ControlCenter3.Core.Managers;
 using Syrira.Applications.ControlCenter3.Core.Managers.Graphing;
-using Syrira.Core.Domain.Utilities;
 using Syrira.Infra.CommonExtensions;
-using Syrira.Infra.Internals;
-using Syrira.Infra.PortableLibrary.CoreOverrrides.SafeConsole;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;
 using OxyPlot;
 using OxyPlot.Series;

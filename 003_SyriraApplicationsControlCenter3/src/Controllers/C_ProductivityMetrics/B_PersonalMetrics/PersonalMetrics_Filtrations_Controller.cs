@@ -1,7 +1,6 @@
 using Syrira.Applications.ControlCenter3.Core.Managers;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using Syrira.Infra.CommonExtensions;
-using Syrira.Infra.PortableLibrary.CoreOverrrides.SafeConsole;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;
 using System.Collections.Generic;
 using System.Windows.Controls;

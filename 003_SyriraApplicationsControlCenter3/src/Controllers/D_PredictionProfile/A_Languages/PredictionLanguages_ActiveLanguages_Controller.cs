@@ -1,13 +1,10 @@
 namespace Syrira.Applications.ControlCenter3.UI.Controllers.D_PredictionProfile.A_Languages
 {
     using Syrira.Adapter.CentralWcfConnector.Clients;
-    using Syrira.Applications.ControlCenter3.Core.Controllers;
     using Syrira.Applications.ControlCenter3.Core.Extensions;
     using Syrira.Applications.ControlCenter3.Core.Managers.BackgroundTasks;
     using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
     using Syrira.Applications.ControlCenter3.Core.Managers.InputLanguages;
-    using Syrira.Applications.ControlCenter3.UI.Controllers.B_Languages;
-    using Syrira.Applications.ControlCenter3.UI.Controllers.Common;
     using Syrira.Infra.CommonExtensions;
     using Syrira.Infra.PortableLibrary.GraphicsExtensions;
     using System;

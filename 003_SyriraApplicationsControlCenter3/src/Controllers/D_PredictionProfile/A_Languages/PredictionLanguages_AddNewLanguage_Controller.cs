@@ -1,10 +1,7 @@
 namespace Syrira.Applications.ControlCenter3.UI.Controllers.D_PredictionProfile.A_Languages
 {
-    using Syrira.Applications.ControlCenter3.Core.Controllers;
     using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
     using Syrira.Applications.ControlCenter3.Core.Managers.InputLanguages;
-    using Syrira.Applications.ControlCenter3.UI.Controllers.B_Languages;
-    using Syrira.Applications.ControlCenter3.UI.Controllers.Common;
     using Syrira.Applications.ControlCenter3.UI.UI.Dialogs;
     using Syrira.Infra.CommonExtensions;
     using Syrira.Infra.CommonUtilities.Metadata;

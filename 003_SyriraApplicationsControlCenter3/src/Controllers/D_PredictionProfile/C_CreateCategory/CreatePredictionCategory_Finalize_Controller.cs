@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Syrira.Applications.ControlCenter3.Core.Managers.CreateCategory;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using Syrira.Applications.ControlCenter3.UI.Controllers.D_PredictionProfile.B_Categories;
-using Syrira.Applications.ControlCenter3.UI.Controllers.D_PredictionProfile.C_CreateCategory.Panels;
 using Syrira.Corpus.Common.UserCategories;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;

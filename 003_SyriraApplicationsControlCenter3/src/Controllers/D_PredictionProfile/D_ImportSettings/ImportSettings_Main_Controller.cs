@@ -3,7 +3,6 @@ using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Corpus.Common.UserCategories;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;
-using Syrira.Infra.PortableLibrary.Logging;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

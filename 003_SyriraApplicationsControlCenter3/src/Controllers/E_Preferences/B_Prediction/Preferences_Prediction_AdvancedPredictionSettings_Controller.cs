@@ -1,6 +1,5 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
-using Syrira.Applications.ControlCenter3.UI.Controllers.A_ApplicationLifetime;
 using System.Windows;
 using System.Windows.Controls;
 

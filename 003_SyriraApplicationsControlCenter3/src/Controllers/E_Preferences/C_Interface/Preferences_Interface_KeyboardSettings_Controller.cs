@@ -1,5 +1,4 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
-using Syrira.Applications.ControlCenter3.UI.Controllers.A_ApplicationLifetime;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

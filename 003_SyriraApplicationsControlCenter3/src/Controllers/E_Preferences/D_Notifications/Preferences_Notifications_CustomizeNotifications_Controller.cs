@@ -1,5 +1,4 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
-using Syrira.Applications.ControlCenter3.UI.Controllers.A_ApplicationLifetime;
 using System.Windows.Controls;
 using System.Windows;
 

@@ -127,7 +127,7 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.F_About.B_License
             }
 
             // User the dialog to setup their personal details
-            if (InvitePersonalDetailsWindow.CreateAndShowWindow(W, list: email.ToOneItemList()) /*Was the Invite sent?*/) 
+            if (InvitePersonalDetailsWindow.CreateAndShowWindow(W, emailAddressesToInvite: email.ToOneItemList()) /*Was the Invite sent?*/) 
             {
                 // Mask the invited email -> prevent double-submit
                 this.MaskedEmailAddress.InitToMaskedState();

@@ -2,7 +2,6 @@ using System.Windows;
 
 using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
-using Syrira.Applications.ControlCenter3.UI.Controllers._Entry_;
 using Syrira.Applications.ControlCenter3.UI.UI.Dialogs;
 using Syrira.Data.ConfigurationDB.CustomMade;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;

@@ -28,6 +28,22 @@ namespace Syrira.Infra.CommonUtilities
             return DataFolder("Configuration");
         }
 
+        /// <summary>
+        /// Where the configuration sections are backed up, so that a reinstallation can restore them.
+        /// </summary>
+        public static string ConfigurationBackupFolder()
+        {
+            return DataFolder("ConfigurationBackup");
+        }
+
+        /// <summary>
+        /// Where one process of the Control Center leaves signal files for another.
+        /// </summary>
+        public static string SignalsFolder()
+        {
+            return DataFolder("Signals");
+        }
+
         public static string DatabaseFullPath(SyriraDatabase database)
         {
             return Path.Combine(DataFolder("Databases"), database + ".db");

@@ -1,5 +1,6 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query;
 using Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics;
+using Syrira.Applications.ControlCenter3.UI.UI.LicenseActivation;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;
 using System.Windows;
@@ -15,7 +16,16 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.F_About.B_License.C_
         internal override void WireOnLoaded()
         {
             WireLicenseDetailsChanged();
+            WireImportSerialNumber();
             SyncLicenseDetails();
+        }
+
+        /// <summary>
+        /// The key-type window hides this button itself once a key has been activated.
+        /// </summary>
+        private void WireImportSerialNumber()
+        {
+            W.License_TopLeftBox_ImportSerialNumber_Button.Click += (sender, args) => ChooseActivationKeyTypeWindow.CreateAndShow(W);
         }
 
 

@@ -3,7 +3,6 @@ using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using Syrira.Applications.ControlCenter3.UI.UI.Anywhere.Controllers;
 using Syrira.Applications.ControlCenter3.UI.UI.Invitations;
-using Syrira.Applications.ControlCenter3.UI.UI.Notifications.Generated;
 using Syrira.Infra.CommonUtilities;
 using System.Windows;
 

@@ -4,7 +4,6 @@ using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Applications.ControlCenter3.Core.Managers.PostInstallation;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using Syrira.Applications.ControlCenter3.UI.UI.Anywhere.Controllers;
-using Syrira.Applications.ControlCenter3.UI.UI.Notifications.Generated;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.CommonUtilities;
 using Syrira.Infra.PortableLibrary.GraphicsExtensions;

@@ -1,0 +1,17 @@
+using System.Windows;
+
+namespace Syrira.Applications.ControlCenter3.UI.UI.Anywhere
+{
+    /// <summary>
+    /// The surface Syrira Anywhere appears on over other applications. It lives as long as the
+    /// Control Center, takes no focus, has no frame and no taskbar button, and stays empty and
+    /// invisible until the central service offers an Anywhere session.
+    /// </summary>
+    public partial class AnywhereWindow : Window
+    {
+        public AnywhereWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}

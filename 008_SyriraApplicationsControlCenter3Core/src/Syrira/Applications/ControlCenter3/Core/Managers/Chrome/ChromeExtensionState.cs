@@ -1,0 +1,25 @@
+using System;
+
+namespace Syrira.Applications.ControlCenter3.Core.Managers.Chrome
+{
+    /// <summary>
+    /// What the last check found of the browser and the extension, for the Chrome notifications.
+    /// </summary>
+    public class ChromeExtensionState
+    {
+        public bool IsChromeInstalled { get; set; }
+        public bool IsExtensionInstalled { get; set; }
+        public string ExtensionVersion { get; set; }
+
+        /// <summary>
+        /// When the extension was first found installed, or found at a new version, by this run.
+        /// </summary>
+        public DateTime? ExtensionInstalledUtc { get; set; }
+        public DateTime? ExtensionUpdatedUtc { get; set; }
+
+        /// <summary>
+        /// When the extension last reported the mail page's completions competing with predictions.
+        /// </summary>
+        public DateTime? GmailConflictReportedUtc { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Syrira.Applications.ControlCenter3.Core.Managers.PostInstallation
+{
+    public enum PostInstallationScenario
+    {
+        FreshInstall,
+        Upgrade,
+        UpgradeFromTrial,
+        MarkedForForceOffer,
+    }
+}

@@ -1,0 +1,78 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.OnlineServices;
+using Syrira.Data.ConfigurationDB.CustomMade;
+using System;
+using System.Threading;
+
+namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
+{
+    /// <summary>
+    /// Polls the release manifest of the online services and tells whether it names a version newer
+    /// than the installed one.
+    /// </summary>
+    public class VersionDetailsDownloaderManager
+    {
+        public static volatile VersionDetailsDownloaderManager Instance = new VersionDetailsDownloaderManager();
+
+        private static readonly TimeSpan PollInterval = TimeSpan.FromHours(6);
+        private readonly object mTimerLock = new object();
+        private Timer mTimer;
+        private volatile SyriraApplicationVersionEntry mLatestVersion;
+
+        private VersionDetailsDownloaderManager()
+        {
+        }
+
+        #region Life cycle
+        public void Start()
+        {
+            lock (mTimerLock)
+            {
+                if (mTimer == null)
+                    mTimer = new Timer(_ => PollManifest(), null, TimeSpan.Zero, PollInterval);
+            }
+        }
+
+        public void Shutdown()
+        {
+            lock (mTimerLock)
+            {
+                mTimer?.Dispose();
+                mTimer = null;
+            }
+        }
+        #endregion
+
+        #region Versions
+        /// <summary>
+        /// The newest release when it is newer than the installed version, else null.
+        /// </summary>
+        public SyriraApplicationVersionEntry NewVersionData()
+        {
+            var latest = mLatestVersion;
+            return latest != null && latest.Version > InstalledVersion() ? latest : null;
+        }
+
+        /// <summary>
+        /// Reads the manifest; an unreachable server or an unreadable manifest keeps what the last
+        /// poll brought.
+        /// </summary>
+        internal SyriraApplicationVersionEntry PollManifest()
+        {
+            SyriraApplicationVersionEntry latest;
+            string error;
+            if (SyriraOnlineServicesClient.TryGet("releases/manifest", out latest, out error))
+                mLatestVersion = latest;
+            return mLatestVersion;
+        }
+
+        /// <summary>
+        /// Versions read as major.minor with two minor digits (3.5 is 3.05), as the manifest writes them.
+        /// </summary>
+        public static double InstalledVersion()
+        {
+            var version = typeof(VersionDetailsDownloaderManager).Assembly.GetName().Version;
+            return version.Major + version.Minor / 100.0;
+        }
+        #endregion
+    }
+}

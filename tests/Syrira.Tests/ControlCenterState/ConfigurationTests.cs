@@ -1,0 +1,85 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
+using Syrira.Data.ConfigurationDB;
+using Syrira.Infra.CommonUtilities;
+using System;
+using System.IO;
+using Xunit;
+
+namespace Syrira.Tests.ControlCenterState
+{
+    public class ConfigurationTests
+    {
+        public ConfigurationTests()
+        {
+            Assert.NotNull(TestDataFolder.Root);
+        }
+
+        private static ConfigManager FreshManager()
+        {
+            var manager = (ConfigManager)Activator.CreateInstance(typeof(ConfigManager), true);
+            manager.Initialize();
+            return manager;
+        }
+
+        /// <summary>
+        /// The tray toggles the cached Anywhere section, reads it back, then saves it: the change
+        /// reaches the subscribers on the caller's thread and a later start reads it from the file.
+        /// </summary>
+        [Fact]
+        public void UpdatedSectionIsRaisedSavedAndReadByTheNextStart()
+        {
+            V2_Configuration_Anywhere raised = null;
+            int raisingThread = 0;
+            Action<V2_Configuration_Anywhere> handler = anywhere => { raised = anywhere; raisingThread = Environment.CurrentManagedThreadId; };
+            ConfigManager.Instance.OnConfigUpdate_Anywhere += handler;
+            try
+            {
+                var c = ConfigManager.Instance.Anywhere;
+                c.Anywhere_IsSyriraAnywhereEnabled = !c.Anywhere_IsSyriraAnywhereEnabled;
+                var expected = ConfigManager.Instance.Anywhere.Anywhere_IsSyriraAnywhereEnabled;
+                Assert.Equal(c.Anywhere_IsSyriraAnywhereEnabled, expected);
+                ConfigManager.Instance.UpdateAnywhere(c, true);
+
+                Assert.Same(c, raised);
+                Assert.Equal(Environment.CurrentManagedThreadId, raisingThread);
+                Assert.Equal(expected, FreshManager().Anywhere.Anywhere_IsSyriraAnywhereEnabled);
+            }
+            finally
+            {
+                ConfigManager.Instance.OnConfigUpdate_Anywhere -= handler;
+            }
+        }
+
+        /// <summary>
+        /// Only an update asked to reach the master RDB goes to the backup a reinstallation
+        /// restores; the other is still saved for the next start.
+        /// </summary>
+        [Fact]
+        public void MasterReachesTheBackupOnlyWhenAskedTo()
+        {
+            var backupPath = Path.Combine(SyriraPathExtensions.ConfigurationBackupFolder(), "V2_Configuration_Master.json");
+            var master = ConfigManager.Instance.Master;
+
+            master.Dashboard_PersonalTypingTopics_DictionaryBetweenStringAndDouble = "{\"kept-only-locally\":0.5}";
+            ConfigManager.Instance.UpdateMaster(master, writeThisInstanceOfMasterToMasterRDB: false);
+            Assert.False(File.Exists(backupPath) && File.ReadAllText(backupPath).Contains("kept-only-locally"));
+            Assert.Equal(master.Dashboard_PersonalTypingTopics_DictionaryBetweenStringAndDouble, FreshManager().Master.Dashboard_PersonalTypingTopics_DictionaryBetweenStringAndDouble);
+
+            master.Dashboard_PersonalTypingTopics_DictionaryBetweenStringAndDouble = "{\"backed-up\":0.5}";
+            ConfigManager.Instance.UpdateMaster(master);
+            Assert.Contains("backed-up", File.ReadAllText(backupPath));
+        }
+
+        /// <summary>
+        /// A damaged section file gives the fresh installation's values instead of stopping the start.
+        /// </summary>
+        [Fact]
+        public void DamagedSectionFileGivesFreshValues()
+        {
+            File.WriteAllText(Path.Combine(SyriraPathExtensions.ConfigurationFolder(), "V2_Configuration_Interface.json"), "{ not json");
+            var fresh = FreshManager();
+            Assert.True(fresh.Interface.AcceptPredictions_UsingTabKey);
+            Assert.False(fresh.Interface.IsSoundAssistanceEnabled);
+        }
+    }
+}

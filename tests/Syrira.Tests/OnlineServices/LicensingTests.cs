@@ -1,0 +1,140 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.FileSystem;
+using Syrira.Applications.ControlCenter3.Core.Managers.LAM;
+using Syrira.Applications.ControlCenter3.Core.Managers.Licensing;
+using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query;
+using Syrira.Applications.ControlCenter3.Core.Managers.TrayProgressBar;
+using Syrira.Applications.ControlCenter3.Core.Managers.UninstallBuilder;
+using Syrira.Data.ConfigurationDB.CustomMade;
+using Syrira.Infra.CommonUtilities;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace Syrira.Tests.OnlineServices
+{
+    public class LicensingTests : IClassFixture<OnlineServicesStandIn>
+    {
+        private readonly OnlineServicesStandIn mStandIn;
+
+        public LicensingTests(OnlineServicesStandIn standIn)
+        {
+            mStandIn = standIn;
+            OnlineServicesStandIn.UseAddress(standIn.Address);
+        }
+
+        private static void SyncAndWait()
+        {
+            using (var synced = new ManualResetEventSlim())
+            {
+                Action onSynced = () => synced.Set();
+                SyriraLicensingManager.Instance.SyncedLicensingData += onSynced;
+                SyriraLicensingManager.Instance.Sync();
+                Assert.True(synced.Wait(TimeSpan.FromSeconds(20)));
+                SyriraLicensingManager.Instance.SyncedLicensingData -= onSynced;
+            }
+        }
+
+        private static string QueueLicenseFile()
+        {
+            var file = Path.Combine(mTempFolder, Guid.NewGuid().ToString("N") + ".l4c");
+            File.WriteAllText(file, "licence file");
+            L4C_AutoLicenseImportManager.Instance.MarkLicenseForImport(file);
+            return Path.GetFileName(file);
+        }
+
+        private static readonly string mTempFolder = Directory.CreateDirectory(Path.Combine(TestDataFolder.Root, "LicenceFiles")).FullName;
+
+        [Fact]
+        public void RefusedSyncHandsOverTheQueuedLicenceFileAndLeavesTheManagerUnlicensed()
+        {
+            QueueLicenseFile();
+            SyncAndWait();
+
+            var licensing = SyriraLicensingManager.Instance;
+            Assert.Empty(L4C_AutoLicenseImportManager.Instance.QueuedLicenseFiles());
+            Assert.Contains("grants no licence", licensing.LastRefusalReason);
+            Assert.True(licensing.HasLicenseExpired());
+            Assert.True(licensing.IsInTrialMode());
+            Assert.False(licensing.IsPerpetualLicense());
+            Assert.Null(licensing.GetLicensedEntityName());
+            Assert.Equal(0, licensing.DaysRemaining());
+            Assert.Equal(0, licensing.AllowedNumberOfDevices());
+            Assert.Equal(100, licensing.LicenseTimeProgressPercentage());
+        }
+
+        [Fact]
+        public void ActivationsAreRefusedAndAKeyOfAnotherDeviceIsTold()
+        {
+            var key = Guid.NewGuid().ToString("N");
+            var fresh = SyriraLicensingManager.Instance.Activate(LicenseActivationKind.SerialKey, key);
+            Assert.False(fresh.IsGranted);
+            Assert.False(fresh.IsKeyAlreadyInUse);
+            Assert.Contains("licensing/activate", fresh.Reason);
+
+            var usedKey = Guid.NewGuid().ToString("N");
+            mStandIn.Post("licensing/activate", new { DeviceId = "another device", Key = usedKey });
+            var used = SyriraLicensingManager.Instance.Activate(LicenseActivationKind.NineDigitCode, usedKey);
+            Assert.False(used.IsGranted);
+            Assert.True(used.IsKeyAlreadyInUse);
+            Assert.True(SyriraLicensingManager.Instance.HasLicenseExpired());
+        }
+
+        [Fact]
+        public void OfflineKeyIsKeptUntilTheServerAnswersItsConfirmation()
+        {
+            var pending = Path.Combine(SyriraPathExtensions.DataFolder("Licensing"), "PendingOfflineActivation.txt");
+            Assert.False(SyriraLicensingManager.Instance.ActivateOffline(LicenseActivationKind.SerialKey, "OFFLINE-KEY").IsGranted);
+
+            // While the server can't be reached the key stays pending.
+            OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());
+            Assert.Contains("can't be reached", SyriraLicensingManager.Instance.ConfirmPendingOfflineActivation().Reason);
+            Assert.True(File.Exists(pending));
+
+            OnlineServicesStandIn.UseAddress(mStandIn.Address);
+            RetroactiveActivationConfirmationManager.Instance.Start();
+            OnlineServicesStandIn.WaitUntil(() => !File.Exists(pending));
+            Assert.True(SyriraLicensingManager.Instance.HasLicenseExpired());
+        }
+
+        [Fact]
+        public void UnreachableServerKeepsTheQueuedLicenceFileAndTellsWhy()
+        {
+            var queued = QueueLicenseFile();
+            OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());
+            SyncAndWait();
+
+            Assert.Contains("can't be reached", SyriraLicensingManager.Instance.LastRefusalReason);
+            Assert.Contains(L4C_AutoLicenseImportManager.Instance.QueuedLicenseFiles(), e => e.EndsWith(queued));
+            Assert.True(SyriraLicensingManager.Instance.HasLicenseExpired());
+
+            OnlineServicesStandIn.UseAddress(mStandIn.Address);
+            SyriraLicensingManager.Instance.Sync();
+            OnlineServicesStandIn.WaitUntil(() => L4C_AutoLicenseImportManager.Instance.QueuedLicenseFiles().Count == 0);
+        }
+
+        [Fact]
+        public void UninstallSignalsBackUpTheConfigurationAndReleaseTheActivationWithProgress()
+        {
+            var labels = new List<string>();
+            TrayProgressBarManager.Instance.Start();
+            TrayProgressBarManager.Instance.ProgressChanged += e => { lock (labels) labels.Add(e.ProgressLabelString); };
+            SignalsFileSystemWatcher.Instance.Start();
+            UninstallationManager.Instance.Initialize();
+            var signals = SyriraPathExtensions.SignalsFolder();
+
+            CrossAppSignallingServices.Instance.CreateSignal(CrossAppSignallingServices.Signal_RequestToRunBackupBeforeUninstallation);
+            OnlineServicesStandIn.WaitUntil(() => !File.Exists(Path.Combine(signals, CrossAppSignallingServices.Signal_RequestToRunBackupBeforeUninstallation)));
+            Assert.True(File.Exists(Path.Combine(SyriraPathExtensions.ConfigurationBackupFolder(), "V2_Configuration_Master.json")));
+
+            CrossAppSignallingServices.Instance.CreateSignal(CrossAppSignallingServices.Signal_RequestToRemoveLicenseActivationBeforeUninstallation);
+            OnlineServicesStandIn.WaitUntil(() => !File.Exists(Path.Combine(signals, CrossAppSignallingServices.Signal_RequestToRemoveLicenseActivationBeforeUninstallation)));
+            lock (labels)
+            {
+                Assert.Contains("Your settings are backed up", labels);
+                Assert.Contains(labels, e => e.Contains("licensing/release"));
+            }
+        }
+    }
+}

@@ -1,0 +1,115 @@
+using Newtonsoft.Json.Linq;
+using Syrira.Applications.ControlCenter3.Core.Managers;
+using Syrira.Applications.ControlCenter3.Core.Managers.Collaboration;
+using Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics;
+using Syrira.Infra.CommonUtilities;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace Syrira.Tests.OnlineServices
+{
+    public class OrganizationStatisticsTests : IClassFixture<OnlineServicesStandIn>
+    {
+        private readonly OnlineServicesStandIn mStandIn;
+        private static readonly DateTime ThisMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+
+        public OrganizationStatisticsTests(OnlineServicesStandIn standIn)
+        {
+            mStandIn = standIn;
+            OnlineServicesStandIn.UseAddress(standIn.Address);
+
+            // Today 600 seconds gained: 600 of 1000 keystrokes predicted over 1000 seconds of typing.
+            File.WriteAllText(Path.Combine(SyriraPathExtensions.DataFolder("Statistics"), PersonalStatisticsManager.StatisticsFileName),
+                DateTime.Today.ToString("yyyy-MM-dd") + ",1,eng,1000,1000,600,200,0\n");
+            PersonalStatisticsManager.Instance.Start();
+            PersonalStatisticsManager.Instance.Shutdown();
+        }
+
+        /// <summary>
+        /// Runs an on-demand sync and gives the error it reported, if any.
+        /// </summary>
+        private static string SyncOnDemand(bool reportErrors = true)
+        {
+            string error = null;
+            using (var completed = new ManualResetEventSlim())
+            {
+                Action onCompleted = () => completed.Set();
+                Action<string> onError = e => error = e;
+                NetworkSyncManager.Instance.OnSyncCompleted += onCompleted;
+                NetworkSyncManager.Instance.OnDemandSyncError += onError;
+                NetworkSyncManager.Instance.SyncOnDemand(reportErrors);
+                Assert.True(completed.Wait(TimeSpan.FromSeconds(20)));
+                NetworkSyncManager.Instance.OnSyncCompleted -= onCompleted;
+                NetworkSyncManager.Instance.OnDemandSyncError -= onError;
+            }
+            return error;
+        }
+
+        [Fact]
+        public void TwoUsersStatisticsGiveBothTheRightRanksAndTheOrganisationsMonthlyTotals()
+        {
+            var colleague = JObject.Parse(mStandIn.Post("organization/sync", new
+            {
+                UserId = Guid.NewGuid().ToString("N"),
+                TimeGainedInSeconds = 5000,
+                KeystrokesPredicted = 9000,
+                MonthlyStatistics = new Dictionary<DateTime, int> { { ThisMonth, 5000 } }
+            }));
+            Assert.Equal(1, (int)colleague["RankingData"]["MyRank"]["Rank"]);
+
+            var progress = new List<double>();
+            Action<double> onProgress = e => { lock (progress) progress.Add(e); };
+            NetworkSyncManager.Instance.OnSyncProgress += onProgress;
+            Assert.Null(SyncOnDemand());
+            NetworkSyncManager.Instance.OnSyncProgress -= onProgress;
+
+            var statistics = NetworkStatisticsManager.Instance;
+            var ranks = statistics.RankingData();
+            Assert.Equal(2, ranks.MyRank.Rank);
+            Assert.Equal(600, ranks.MyRank.TimeGainedInSeconds, 3);
+            Assert.Equal(1, ranks.NextRank.Rank);
+            Assert.Equal(5000, ranks.TopRank.TimeGainedInSeconds);
+            Assert.Equal(2, statistics.NetworkData().ActiveUsers_Count);
+            Assert.Equal(2, statistics.ActivatedDevices());
+            Assert.Equal(100, progress.Last());
+
+            var graph = statistics.BuildAggregatedMonthlyStatisticsGraph(8);
+            Assert.Equal(8, graph.Count);
+            Assert.Equal(ThisMonth, graph.Last().Date);
+            Assert.Equal(5600, graph.Last().Value);
+            Assert.Equal(0, graph.First().Value);
+
+            // What the last sync brought is there again after a restart.
+            statistics.Initialize();
+            Assert.Equal(2, statistics.RankingData().MyRank.Rank);
+            Assert.NotNull(statistics.LastSync());
+        }
+
+        [Fact]
+        public void FailedSyncsKeepTheLastStatisticsAndOnlyOnDemandOnesTellWhy()
+        {
+            Assert.Null(SyncOnDemand());
+            var lastSync = NetworkStatisticsManager.Instance.LastSync();
+
+            OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());
+            Assert.Contains("can't be reached", SyncOnDemand());
+            Assert.Null(SyncOnDemand(reportErrors: false));
+
+            // A service answering with something else than statistics: the releases folder serves
+            // its file "sync" for organization/sync under this base address.
+            File.WriteAllText(Path.Combine(mStandIn.ReleasesFolder, "sync"), "<html>not statistics</html>");
+            OnlineServicesStandIn.UseAddress(mStandIn.Address + "releases/files/");
+            Assert.Contains("can't be read", SyncOnDemand());
+
+            File.WriteAllText(Path.Combine(mStandIn.ReleasesFolder, "sync"), "{}");
+            Assert.Contains("incomplete", SyncOnDemand());
+
+            Assert.Equal(lastSync, NetworkStatisticsManager.Instance.LastSync());
+            Assert.True(NetworkStatisticsManager.Instance.IsDataAvailable());
+        }
+    }
+}

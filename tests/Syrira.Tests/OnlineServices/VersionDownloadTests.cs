@@ -1,0 +1,101 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader;
+using Syrira.Infra.CommonUtilities;
+using System;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace Syrira.Tests.OnlineServices
+{
+    public class VersionDownloadTests : IClassFixture<OnlineServicesStandIn>
+    {
+        private readonly OnlineServicesStandIn mStandIn;
+        private readonly byte[] mInstaller = new byte[3 * 1024 * 1024];
+
+        public VersionDownloadTests(OnlineServicesStandIn standIn)
+        {
+            mStandIn = standIn;
+            OnlineServicesStandIn.UseAddress(standIn.Address);
+            new Random(7).NextBytes(mInstaller);
+            File.WriteAllBytes(Path.Combine(standIn.ReleasesFolder, "SyriraSetup.exe"), mInstaller);
+            WriteManifest(99.5);
+        }
+
+        private void WriteManifest(double version)
+        {
+            File.WriteAllText(Path.Combine(mStandIn.ReleasesFolder, "manifest.json"),
+                "{\"Version\":" + version.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",\"NewFeatures\":[\"Faster\",\"Smarter\"],"
+                + "\"X64InstallerUrl\":\"releases/files/SyriraSetup.exe\",\"X86InstallerUrl\":\"releases/files/SyriraSetup.exe\"}");
+        }
+
+        private static string SetupFile(string name)
+        {
+            return Path.Combine(SyriraPathExtensions.DataFolder("Setup"), name);
+        }
+
+        [Fact]
+        public void NewerManifestIsFoundAndItsInstallerDownloadedWithProgress()
+        {
+            VersionDetailsDownloaderManager.Instance.Start();
+            OnlineServicesStandIn.WaitUntil(() => VersionDetailsDownloaderManager.Instance.NewVersionData() != null);
+            VersionDetailsDownloaderManager.Instance.Shutdown();
+            var newVersion = VersionDetailsDownloaderManager.Instance.NewVersionData();
+            Assert.Equal(99.5, newVersion.Version);
+            Assert.Equal("Smarter", newVersion.NewFeatures[1]);
+
+            SetupFileDownloadProgress lastProgress = null;
+            string downloaded = null;
+            var errors = 0;
+            SetupFileDownloaderManager.Instance.Async_DownloadSyriraVersion(url: newVersion.X64InstallerUrl,
+                progressCallback: e => lastProgress = e, completedCallback: e => downloaded = e, errorCallback: () => errors++);
+            OnlineServicesStandIn.WaitUntil(() => downloaded != null || errors > 0);
+
+            Assert.Equal(0, errors);
+            Assert.Equal(mInstaller, File.ReadAllBytes(downloaded));
+            Assert.Equal(SetupFile("SyriraSetup.exe"), downloaded);
+            Assert.Equal(SetupFileDownloaderManager.Instance.LastDownloaded_SetupPath, downloaded);
+            Assert.Equal(3072, lastProgress.TotalDownloadSizeInKiB);
+            Assert.Equal(3072, lastProgress.AlreadyDownloadedSizeInKiB);
+        }
+
+        [Fact]
+        public void CancelledDownloadLeavesNoFileAndCallsNothingBack()
+        {
+            File.Copy(Path.Combine(mStandIn.ReleasesFolder, "SyriraSetup.exe"), Path.Combine(mStandIn.ReleasesFolder, "Cancelled.exe"), true);
+            var calledBack = false;
+            var progressed = new ManualResetEventSlim();
+            SetupFileDownloaderManager.Instance.Async_DownloadSyriraVersion("releases/files/Cancelled.exe",
+                e => { SetupFileDownloaderManager.Instance.CancelActiveDownload(); progressed.Set(); },
+                e => calledBack = true, () => calledBack = true);
+
+            Assert.True(progressed.Wait(TimeSpan.FromSeconds(20)));
+            OnlineServicesStandIn.WaitUntil(() => !File.Exists(SetupFile("Cancelled.exe.part")));
+            Thread.Sleep(200);
+            Assert.False(File.Exists(SetupFile("Cancelled.exe")));
+            Assert.False(calledBack);
+        }
+
+        [Fact]
+        public void OlderManifestOffersNothingAndFailedDownloadsCallTheErrorBack()
+        {
+            WriteManifest(0.5);
+            VersionDetailsDownloaderManager.Instance.Start();
+            OnlineServicesStandIn.WaitUntil(() => VersionDetailsDownloaderManager.Instance.NewVersionData() == null);
+            VersionDetailsDownloaderManager.Instance.Shutdown();
+
+            // The latest release is downloaded even when it is not newer, since the user asked for it.
+            string downloaded = null;
+            var errors = 0;
+            SetupFileDownloaderManager.Instance.Async_DownloadLatestSyriraVersion(e => downloaded = e, () => errors++);
+            OnlineServicesStandIn.WaitUntil(() => downloaded != null);
+
+            SetupFileDownloaderManager.Instance.Async_DownloadSyriraVersion("releases/files/Missing.exe", e => { }, e => downloaded = e, () => errors++);
+            OnlineServicesStandIn.WaitUntil(() => errors == 1);
+            Assert.False(File.Exists(SetupFile("Missing.exe")));
+
+            OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());
+            SetupFileDownloaderManager.Instance.Async_DownloadLatestSyriraVersion(e => downloaded = e, () => errors++);
+            OnlineServicesStandIn.WaitUntil(() => errors == 2);
+        }
+    }
+}
