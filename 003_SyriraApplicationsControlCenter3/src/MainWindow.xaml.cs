@@ -52,7 +52,7 @@ namespace Syrira.Applications.ControlCenter3.UI
         /// </summary>
         public App Application { get; set; }
 
-        private List<AbsMainWindowController> Controllers { get; set; }
+        private List<AbsMainWindowController> AllControllers { get; set; }
 
         #endregion Members
 
@@ -62,15 +62,15 @@ namespace Syrira.Applications.ControlCenter3.UI
         {
             InitializeComponent();
 
-            Controllers = CreateControllers();
-            Controllers.ForEach(controller => controller.W = this);
+            AllControllers = CreateControllers();
+            AllControllers.ForEach(controller => controller.W = this);
 
             // Preload comes first in the list, so the configuration and the managers are up
             // before any other controller reads them.
-            Controllers.ForEach(controller => controller.WireOnInitialization());
+            AllControllers.ForEach(controller => controller.WireOnInitialization());
 
-            Loaded += (sender, args) => Controllers.ForEach(controller => controller.WireOnLoaded());
-            Closed += (sender, args) => Controllers.ForEach(controller => controller.WireOnClosed());
+            Loaded += (sender, args) => AllControllers.ForEach(controller => controller.WireOnLoaded());
+            Closed += (sender, args) => AllControllers.ForEach(controller => controller.WireOnClosed());
         }
 
         #endregion Constructor
@@ -79,7 +79,7 @@ namespace Syrira.Applications.ControlCenter3.UI
 
         internal T GetController<T>() where T : AbsMainWindowController
         {
-            return Controllers.OfType<T>().FirstOrDefault();
+            return AllControllers.OfType<T>().FirstOrDefault();
         }
 
         /// <summary>

@@ -10,7 +10,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using OxyPlot.Axes;
 
 namespace OxyPlot.Series
 {
@@ -39,8 +38,6 @@ namespace OxyPlot.Wpf
 		/// The gap between two columns, as a share of one column's width.
 		/// </summary>
 		public double GapWidth { get; set; } = 1;
-
-		public AxisPosition Position { get; set; } = AxisPosition.Bottom;
 	}
 
 
@@ -54,8 +51,6 @@ namespace OxyPlot.Wpf
 		public string Title { get; set; }
 
 		public string LabelFormatString { get; set; }
-
-		public Color FillColor { get; set; } = Color.FromRgb(0x4E, 0x9A, 0xD8);
 	}
 
 
@@ -64,11 +59,11 @@ namespace OxyPlot.Wpf
 	/// </summary>
 	public class Plot : Control
 	{
+		static readonly Brush ColumnFill = Brushes.SteelBlue;
+
 		public Collection<CategoryAxis> Axes { get; } = new Collection<CategoryAxis>();
 
-		public ObservableCollection<ColumnSeries> Series { get; } = new ObservableCollection<ColumnSeries>();
-
-		public string Title { get; set; }
+		public Collection<ColumnSeries> Series { get; } = new Collection<ColumnSeries>();
 
 
 		/// <summary>
@@ -111,14 +106,13 @@ namespace OxyPlot.Wpf
 				// Each column takes one share of the width and each gap GapWidth shares.
 				double slotWidth = ActualWidth / count;
 				double columnWidth = slotWidth / (1 + gapWidth);
-				Brush fill = new SolidColorBrush(series.FillColor);
 				for (int i = 0; i < count; i++)
 				{
 					double value = series.Items[i].Value;
 					double height = maxValue > 0 ? plotHeight * value / maxValue : 0;
 					double left = i * slotWidth + (slotWidth - columnWidth) / 2;
 					double top = textHeight + plotHeight - height;
-					drawingContext.DrawRectangle(fill, null, new Rect(left, top, columnWidth, height));
+					drawingContext.DrawRectangle(ColumnFill, null, new Rect(left, top, columnWidth, height));
 
 					string valueText = string.Format(CultureInfo.CurrentCulture, series.LabelFormatString ?? "{0}", value);
 					DrawCenteredText(drawingContext, valueText, i * slotWidth, slotWidth, top - textHeight, textBrush);

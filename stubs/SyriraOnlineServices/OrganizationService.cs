@@ -9,7 +9,8 @@ namespace SyriraOnlineServices
     /// <summary>
     /// Stands in for the organisation statistics service: it keeps the statistics each user of an
     /// organisation sends, and answers each sync with the organisation's size, the sender's rank
-    /// (by time gained) with the ranks above it, and the organisation's monthly totals.
+    /// (by time gained) with the ranks above it, the organisation's monthly totals and the names of
+    /// the categories the sender's colleagues share.
     /// </summary>
     public class OrganizationService
     {
@@ -19,6 +20,7 @@ namespace SyriraOnlineServices
             public double TimeGainedInSeconds;
             public long KeystrokesPredicted;
             public Dictionary<DateTime, int> MonthlyStatistics = new Dictionary<DateTime, int>();
+            public List<string> SharedCategories;
             public DateTime LastSync;
         }
 
@@ -35,6 +37,7 @@ namespace SyriraOnlineServices
                 UserId = userId,
                 TimeGainedInSeconds = (double?)request["TimeGainedInSeconds"] ?? 0,
                 KeystrokesPredicted = (long?)request["KeystrokesPredicted"] ?? 0,
+                SharedCategories = (request["SharedCategories"] ?? new JArray()).Select(e => (string)e).ToList(),
                 LastSync = DateTime.Now
             };
             foreach (var month in (request["MonthlyStatistics"] as JObject ?? new JObject()).Properties())
@@ -77,7 +80,8 @@ namespace SyriraOnlineServices
                     ["NextRank"] = myIndex > 0 ? Entry(ranked, myIndex - 1) : null,
                     ["TopRank"] = myIndex > 0 ? Entry(ranked, 0) : null
                 },
-                ["OrganizationMonthlyStatistics"] = organizationMonthly
+                ["OrganizationMonthlyStatistics"] = organizationMonthly,
+                ["OrganizationSharedCategories"] = new JArray(users.Where(e => e != sender).SelectMany(e => e.SharedCategories).Distinct().OrderBy(e => e))
             };
         }
 

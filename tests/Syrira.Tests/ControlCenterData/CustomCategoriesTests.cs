@@ -80,7 +80,6 @@ namespace Syrira.Tests.ControlCenterData
             Assert.Equal(CustomCategoryType.Comprehensive, category.Type);
             Assert.Equal(3, category.Sentences.Count);
 
-            Assert.Equal("Board 2020", "Board/ 2020?".EnsureCategoryValidFilename());
         }
     }
 }

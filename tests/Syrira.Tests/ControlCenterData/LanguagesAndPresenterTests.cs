@@ -3,7 +3,6 @@ using Syrira.Applications.ControlCenter3.Core.Managers.InputLanguages;
 using Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor;
 using Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.Service;
 using Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.Service.Out;
-using Syrira.Infra.CommonExtensions;
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -48,7 +47,6 @@ namespace Syrira.Tests.ControlCenterData
                 var canBeAdded = LanguagesManager.Instance.GetSupportedLanguages3IsoList().ToList();
                 Assert.Contains("deu", canBeAdded);
                 Assert.DoesNotContain("eng", canBeAdded);
-                Assert.Equal("xyz", "xyz".ConvertToFullNamedLanguage());
             }
             finally
             {

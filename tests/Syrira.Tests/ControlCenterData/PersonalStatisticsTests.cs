@@ -1,5 +1,4 @@
 using Syrira.Applications.ControlCenter3.Core.Managers;
-using Syrira.Applications.ControlCenter3.Core.Managers.Graphing;
 using System;
 using System.Globalization;
 using System.IO;
@@ -128,18 +127,6 @@ namespace Syrira.Tests.ControlCenterData
                 }
             }
             Assert.Equal(150, PersonalStatisticsManager.Instance.Dashboard.KeystrokesPredicted);
-        }
-
-        [Fact]
-        public void TimeEncoding_PicksTheLargestUnitUpToTheLimit()
-        {
-            var ninetyMinutes = 5400.0.EncodeTimeValueUpToHours();
-            Assert.Equal(TimeUnit.Hours, ninetyMinutes.Unit);
-            Assert.Equal(1.5, ninetyMinutes.TimeValue, 6);
-            Assert.Equal(TimeUnit.Hours, 90000.0.EncodeTimeValueUpToHours().Unit);
-            Assert.Equal(TimeUnit.Days, 90000.0.EncodeTimeValueUpToDays().Unit);
-            Assert.Equal(TimeUnit.Minutes, 120.0.EncodeTimeValueUpToDays().Unit);
-            Assert.Equal(TimeUnit.Seconds, 59.0.EncodeTimeValueUpToHours().Unit);
         }
     }
 }

@@ -61,22 +61,22 @@ namespace Syrira.Tests.ControlCenterState
             Assert.DoesNotContain(NotificationName.L4B_NewSharedCategories, RunOnDemandCycle());
             Assert.False(Notifications_IO_Manager.Instance.IsNotificationEnabled(NotificationName.L4B_NewSharedCategories));
 
-            Action<Notifications_Scheduler_Manager> alwaysDue = scheduler => scheduler.RegisterNotification(NotificationName.InviteEarnedMoreDays, NotificationType.InviteAward, () => true);
+            Action<Notifications_Scheduler_Manager> alwaysDue = scheduler => scheduler.RegisterNotification(NotificationName.WindowsDisplayScalingMismatch, NotificationType.InviteAward, () => true);
             var master = ConfigManager.Instance.Master;
             master.Notifications_MainSettings_EnableAchievementNotifications = false;
             ConfigManager.Instance.UpdateMaster(master);
             try
             {
-                Assert.DoesNotContain(NotificationName.InviteEarnedMoreDays, RunOnDemandCycle(alwaysDue));
+                Assert.DoesNotContain(NotificationName.WindowsDisplayScalingMismatch, RunOnDemandCycle(alwaysDue));
             }
             finally
             {
                 master.Notifications_MainSettings_EnableAchievementNotifications = true;
                 ConfigManager.Instance.UpdateMaster(master);
             }
-            Assert.Contains(NotificationName.InviteEarnedMoreDays, RunOnDemandCycle(alwaysDue));
+            Assert.Contains(NotificationName.WindowsDisplayScalingMismatch, RunOnDemandCycle(alwaysDue));
             // Shown just now, so even a condition that holds waits for the minimum time.
-            Assert.DoesNotContain(NotificationName.InviteEarnedMoreDays, RunOnDemandCycle(alwaysDue));
+            Assert.DoesNotContain(NotificationName.WindowsDisplayScalingMismatch, RunOnDemandCycle(alwaysDue));
         }
     }
 }

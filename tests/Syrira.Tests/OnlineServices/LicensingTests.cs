@@ -16,6 +16,7 @@ namespace Syrira.Tests.OnlineServices
 {
     public class LicensingTests : IClassFixture<OnlineServicesStandIn>
     {
+        private static readonly string mTempFolder = Directory.CreateDirectory(Path.Combine(TestDataFolder.Root, "LicenceFiles")).FullName;
         private readonly OnlineServicesStandIn mStandIn;
 
         public LicensingTests(OnlineServicesStandIn standIn)
@@ -44,8 +45,6 @@ namespace Syrira.Tests.OnlineServices
             return Path.GetFileName(file);
         }
 
-        private static readonly string mTempFolder = Directory.CreateDirectory(Path.Combine(TestDataFolder.Root, "LicenceFiles")).FullName;
-
         [Fact]
         public void RefusedSyncHandsOverTheQueuedLicenceFileAndLeavesTheManagerUnlicensed()
         {
@@ -69,14 +68,14 @@ namespace Syrira.Tests.OnlineServices
         {
             var key = Guid.NewGuid().ToString("N");
             var fresh = SyriraLicensingManager.Instance.Activate(LicenseActivationKind.SerialKey, key);
-            Assert.False(fresh.IsGranted);
+            Assert.False(fresh.IsActivated);
             Assert.False(fresh.IsKeyAlreadyInUse);
             Assert.Contains("licensing/activate", fresh.Reason);
 
             var usedKey = Guid.NewGuid().ToString("N");
             mStandIn.Post("licensing/activate", new { DeviceId = "another device", Key = usedKey });
             var used = SyriraLicensingManager.Instance.Activate(LicenseActivationKind.NineDigitCode, usedKey);
-            Assert.False(used.IsGranted);
+            Assert.False(used.IsActivated);
             Assert.True(used.IsKeyAlreadyInUse);
             Assert.True(SyriraLicensingManager.Instance.HasLicenseExpired());
         }
@@ -85,7 +84,7 @@ namespace Syrira.Tests.OnlineServices
         public void OfflineKeyIsKeptUntilTheServerAnswersItsConfirmation()
         {
             var pending = Path.Combine(SyriraPathExtensions.DataFolder("Licensing"), "PendingOfflineActivation.txt");
-            Assert.False(SyriraLicensingManager.Instance.ActivateOffline(LicenseActivationKind.SerialKey, "OFFLINE-KEY").IsGranted);
+            Assert.False(SyriraLicensingManager.Instance.ActivateOffline(LicenseActivationKind.SerialKey, "OFFLINE-KEY").IsActivated);
 
             // While the server can't be reached the key stays pending.
             OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());
@@ -118,8 +117,9 @@ namespace Syrira.Tests.OnlineServices
         public void UninstallSignalsBackUpTheConfigurationAndReleaseTheActivationWithProgress()
         {
             var labels = new List<string>();
+            Action<TrayProgressChangedArgs> onProgress = e => { lock (labels) labels.Add(e.ProgressLabelString); };
             TrayProgressBarManager.Instance.Start();
-            TrayProgressBarManager.Instance.ProgressChanged += e => { lock (labels) labels.Add(e.ProgressLabelString); };
+            TrayProgressBarManager.Instance.ProgressChanged += onProgress;
             SignalsFileSystemWatcher.Instance.Start();
             UninstallationManager.Instance.Initialize();
             var signals = SyriraPathExtensions.SignalsFolder();
@@ -130,6 +130,7 @@ namespace Syrira.Tests.OnlineServices
 
             CrossAppSignallingServices.Instance.CreateSignal(CrossAppSignallingServices.Signal_RequestToRemoveLicenseActivationBeforeUninstallation);
             OnlineServicesStandIn.WaitUntil(() => !File.Exists(Path.Combine(signals, CrossAppSignallingServices.Signal_RequestToRemoveLicenseActivationBeforeUninstallation)));
+            TrayProgressBarManager.Instance.ProgressChanged -= onProgress;
             lock (labels)
             {
                 Assert.Contains("Your settings are backed up", labels);

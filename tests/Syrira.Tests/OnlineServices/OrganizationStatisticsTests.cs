@@ -2,6 +2,7 @@ using Newtonsoft.Json.Linq;
 using Syrira.Applications.ControlCenter3.Core.Managers;
 using Syrira.Applications.ControlCenter3.Core.Managers.Collaboration;
 using Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics;
+using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Infra.CommonUtilities;
 using System;
 using System.Collections.Generic;
@@ -57,6 +58,7 @@ namespace Syrira.Tests.OnlineServices
                 UserId = Guid.NewGuid().ToString("N"),
                 TimeGainedInSeconds = 5000,
                 KeystrokesPredicted = 9000,
+                SharedCategories = new[] { "Contracts" },
                 MonthlyStatistics = new Dictionary<DateTime, int> { { ThisMonth, 5000 } }
             }));
             Assert.Equal(1, (int)colleague["RankingData"]["MyRank"]["Rank"]);
@@ -76,6 +78,7 @@ namespace Syrira.Tests.OnlineServices
             Assert.Equal(2, statistics.NetworkData().ActiveUsers_Count);
             Assert.Equal(2, statistics.ActivatedDevices());
             Assert.Equal(100, progress.Last());
+            Assert.Equal(1, Notifications_State_Manager.Instance.Get_L4B_NewSharedCategories_State().LastUnseenCategoriesCount);
 
             var graph = statistics.BuildAggregatedMonthlyStatisticsGraph(8);
             Assert.Equal(8, graph.Count);

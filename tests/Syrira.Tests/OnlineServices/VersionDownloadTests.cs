@@ -1,3 +1,4 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader;
 using Syrira.Infra.CommonUtilities;
 using System;
@@ -42,6 +43,14 @@ namespace Syrira.Tests.OnlineServices
             var newVersion = VersionDetailsDownloaderManager.Instance.NewVersionData();
             Assert.Equal(99.5, newVersion.Version);
             Assert.Equal("Smarter", newVersion.NewFeatures[1]);
+
+            // The scheduler offers the new version.
+            var presented = new ManualResetEventSlim();
+            Action<NotificationName> onPresent = e => { if (e == NotificationName.NewSyriraVersionAvailable) presented.Set(); };
+            Notifications_Scheduler_Manager.Instance.PresentNotificationEvent += onPresent;
+            Notifications_Scheduler_Manager.Instance.RequestOnDemandNotificationsCycle();
+            Assert.True(presented.Wait(TimeSpan.FromSeconds(20)));
+            Notifications_Scheduler_Manager.Instance.PresentNotificationEvent -= onPresent;
 
             SetupFileDownloadProgress lastProgress = null;
             string downloaded = null;

@@ -14,7 +14,6 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.Dialogs
 
             CornerXButton.Click += (sender, args) => Close();
             ActivateButton.Click += (sender, args) => ActivateInviteCode();
-            InviteCodeTextBox.Focus();
         }
 
         /// <summary>

@@ -25,7 +25,6 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.Dialogs
             OfflineActivationTextBlock.Visibility = OnlineActivationDisabled ? Visibility.Visible : Visibility.Collapsed;
             CornerXButton.Click += (sender, args) => Close();
             ActivateButton.Click += (sender, args) => ActivateLicenseKey();
-            LicenseKeyTextBox.Focus();
         }
 
         /// <summary>

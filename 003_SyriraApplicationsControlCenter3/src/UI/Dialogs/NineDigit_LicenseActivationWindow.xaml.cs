@@ -23,7 +23,6 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.Dialogs
             OfflineActivationTextBlock.Visibility = OnlineActivationDisabled ? Visibility.Visible : Visibility.Collapsed;
             CornerXButton.Click += (sender, args) => Close();
             ActivateButton.Click += (sender, args) => ActivateNineDigitCode();
-            NineDigitCodeTextBox.Focus();
         }
 
         private void ActivateNineDigitCode()

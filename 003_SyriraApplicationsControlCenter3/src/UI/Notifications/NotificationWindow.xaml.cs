@@ -159,7 +159,9 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.Notifications
 
         /// <summary>
         /// Closes the notification and brings the main window up, which may be hidden in the tray,
-        /// then selects the tabs and runs what follows on the main window.
+        /// then selects the tabs and runs what follows on the main window. Bringing to front is
+        /// queued on the main window's dispatcher, so what follows is queued after it: a dialog it
+        /// opens then comes over the main window, not under it.
         /// </summary>
         internal void CloseNotificationByOpeningControlCenterOnASpecificTabItem(MainWindow main, Action selectTabItems, Action afterOpening = null)
         {
@@ -168,7 +170,7 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.Notifications
 
             main.BringToFront();
             selectTabItems();
-            afterOpening?.Invoke();
+            if (afterOpening != null) main.Dispatcher.BeginInvoke(afterOpening);
         }
 
         #endregion

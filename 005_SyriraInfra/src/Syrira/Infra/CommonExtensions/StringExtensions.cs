@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 
 namespace Syrira.Infra.CommonExtensions
 {
@@ -9,6 +10,35 @@ namespace Syrira.Infra.CommonExtensions
         /// Formats with the invariant culture; a format that does not match its arguments gives the
         /// format text itself rather than an exception.
         /// </summary>
+        /// <summary>
+        /// True when the text holds something other than white space.
+        /// </summary>
+        public static bool WithStringContent(this string text)
+        {
+            return !string.IsNullOrWhiteSpace(text);
+        }
+
+        public static bool IgnoreCaseEquals(this string text, string other)
+        {
+            return string.Equals(text, other, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// The trimmed text; an empty one for null.
+        /// </summary>
+        public static string SafeTrim(this string text)
+        {
+            return text == null ? string.Empty : text.Trim();
+        }
+
+        /// <summary>
+        /// Writes this text as the whole content of the file at path.
+        /// </summary>
+        public static void WriteAllText(this string content, string path)
+        {
+            System.IO.File.WriteAllText(path, content);
+        }
+
         public static string SafeFormat(this string format, params object[] args)
         {
             if (format == null)
@@ -22,6 +52,11 @@ namespace Syrira.Infra.CommonExtensions
             {
                 return format;
             }
+        }
+
+        public static bool IsFileExists(this string path)
+        {
+            return File.Exists(path);
         }
 
         /// <summary>

@@ -53,12 +53,12 @@ namespace Syrira.Applications.ControlCenter3.Core.Utilities
             var dots = 0;
             Button.IsHitTestVisible = false;
             ButtonTextBlock.Text = ProgressText;
+            // This constructor starts the timer.
             var timer = new DispatcherTimer(TimeSpan.FromSeconds(0.5), DispatcherPriority.Normal, (sender, args) =>
             {
                 dots = (dots + 1) % 4;
                 ButtonTextBlock.Text = ProgressText + new string('.', dots);
             }, Window.Dispatcher);
-            timer.Start();
 
             ThreadPool.QueueUserWorkItem(state =>
             {

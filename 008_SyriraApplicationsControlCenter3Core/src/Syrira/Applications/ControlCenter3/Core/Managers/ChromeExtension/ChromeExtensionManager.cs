@@ -67,7 +67,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.ChromeExtension
         /// whose manifest names the product, in any profile. A version other than the stored one is
         /// stored, and marks the extension installed (none stored before) or updated.
         /// </summary>
-        internal void CheckExtension()
+        void CheckExtension()
         {
             lock (CheckLock)
             {

@@ -1,9 +1,11 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query;
 using Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics;
 using Syrira.Applications.ControlCenter3.Core.Managers.OnlineServices;
+using Syrira.Corpus.Common.UserCategories;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 
 namespace Syrira.Applications.ControlCenter3.Core.Managers.Collaboration
@@ -84,7 +86,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Collaboration
                         UserId = SyriraLicensingManager.Instance.DeviceIdentifier(),
                         TimeGainedInSeconds = dashboard.TimeGainedInSeconds,
                         KeystrokesPredicted = dashboard.KeystrokesPredicted,
-                        MonthlyStatistics = new Dictionary<DateTime, int>()
+                        MonthlyStatistics = new Dictionary<DateTime, int>(),
+                        SharedCategories = CustomCategoryDirectoryServices.Instance.ListCategories().Where(e => e.IsShared).Select(e => e.Name).ToList()
                     };
                     // The dashboard labels its monthly columns "MMM yy".
                     foreach (var month in dashboard.AggregatedTimeGainedGraph?.DataPoints ?? new List<Graphing.TimeBasedGraphDataPoint>())
@@ -123,6 +126,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Collaboration
             public double TimeGainedInSeconds { get; set; }
             public long KeystrokesPredicted { get; set; }
             public Dictionary<DateTime, int> MonthlyStatistics { get; set; }
+            public List<string> SharedCategories { get; set; }
         }
         #endregion
     }

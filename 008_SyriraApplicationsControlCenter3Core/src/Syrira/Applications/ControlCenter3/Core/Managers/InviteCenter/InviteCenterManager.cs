@@ -27,6 +27,11 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter
 
         private readonly object mStatusesLock = new object();
         private Dictionary<string, SyriraInviteStatus> mStatuses;
+
+        /// <summary>
+        /// When a status sync last raised the days earned, for the notification that tells it.
+        /// </summary>
+        public DateTime? ExtraDaysLastEarnedUtc { get; private set; }
         #endregion
 
         private InviteCenterManager()
@@ -135,11 +140,14 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter
         #region Statuses
         internal void ReplaceStatuses(Dictionary<string, SyriraInviteStatus> statuses)
         {
+            var daysBefore = HowMuchExtraDaysTheUserReceived();
             lock (mStatusesLock)
             {
                 mStatuses = statuses;
                 SaveStatuses();
             }
+            if (HowMuchExtraDaysTheUserReceived() > daysBefore)
+                ExtraDaysLastEarnedUtc = DateTime.UtcNow;
         }
 
         private Dictionary<string, SyriraInviteStatus> Statuses()

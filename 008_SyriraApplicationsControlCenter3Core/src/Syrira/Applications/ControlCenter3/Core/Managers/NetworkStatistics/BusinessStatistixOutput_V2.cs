@@ -65,5 +65,10 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics
         public BusinessStatistixOutput_V2_NetworkData NetworkData { get; set; }
         public BusinessStatistixOutput_V2_RankData RankingData { get; set; }
         public Dictionary<DateTime, int> OrganizationMonthlyStatistics { get; set; }
+
+        /// <summary>
+        /// The names of the categories the user's colleagues share.
+        /// </summary>
+        public List<string> OrganizationSharedCategories { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.CommonUtilities;
 using System;
@@ -32,10 +33,21 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.NetworkStatistics
             StatisticsUpdated?.Invoke();
         }
 
+        /// <summary>
+        /// Also tells the notifications the user's rank and how many categories colleagues shared
+        /// since the last sync.
+        /// </summary>
         internal void Update(NetworkStatisticsSnapshot snapshot)
         {
+            var knownSharedCategories = mLastSync?.OrganizationSharedCategories ?? new List<string>();
             File.WriteAllText(SnapshotPath(), snapshot.JsonSerialize());
             mLastSync = snapshot;
+
+            if (!snapshot.RankingData.HasEmptyData())
+                Notifications_State_Manager.Instance.ReportOrganisationRank(snapshot.RankingData.MyRank.Rank);
+            var newSharedCategories = (snapshot.OrganizationSharedCategories ?? new List<string>()).Except(knownSharedCategories).Count();
+            if (newSharedCategories > 0)
+                Notifications_State_Manager.Instance.ReportUnseenSharedCategories(newSharedCategories);
             StatisticsUpdated?.Invoke();
         }
 

@@ -1,5 +1,8 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.ChromeExtension;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
+using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter;
+using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query;
+using Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader;
 using Syrira.Infra.CommonUtilities;
 using System;
 using System.Collections.Generic;
@@ -64,6 +67,17 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications
                 () => IsNotShownSince(NotificationName.ChromeExtensionUpdated, ChromeExtensionManager.Instance.State.ExtensionUpdatedUtc));
             RegisterNotification(NotificationName.GmailConflictWarning, NotificationType.System,
                 () => IsNotShownSince(NotificationName.GmailConflictWarning, ChromeExtensionManager.Instance.State.GmailConflictReportedUtc));
+            RegisterNotification(NotificationName.LicenseAlmostExpired, NotificationType.System,
+                () => !SyriraLicensingManager.Instance.HasLicenseExpired() && !SyriraLicensingManager.Instance.IsPerpetualLicense()
+                    && SyriraLicensingManager.Instance.DaysRemaining() <= SyriraLicensingManager.DaysBeforeExpirationToWarn);
+            RegisterNotification(NotificationName.NewSyriraVersionAvailable, NotificationType.System,
+                () => VersionDetailsDownloaderManager.Instance.NewVersionData() != null);
+            RegisterNotification(NotificationName.InviteOffering, NotificationType.InviteAward,
+                () => InviteCenterManager.Instance.IsInviteFeatureEnabled() && InviteCenterManager.Instance.HowManyInvitesLeftToSubmit() > 0
+                    && !InviteCenterManager.Instance.HasTheUserReachedTheMaximumAmountOfDaysToEarn());
+            // Days earned are an award (its controller sits with the awards), whatever panel shows it.
+            RegisterNotification(NotificationName.InviteEarnedMoreDays, NotificationType.InviteAward,
+                () => IsNotShownSince(NotificationName.InviteEarnedMoreDays, InviteCenterManager.Instance.ExtraDaysLastEarnedUtc));
         }
 
         #region Public interface

@@ -51,7 +51,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.UninstallBuilder
         {
             TrayProgressBarManager.Instance.ReportProgress(10, "Releasing this device's licence activation");
             var result = SyriraLicensingManager.Instance.ReleaseActivation();
-            TrayProgressBarManager.Instance.ReportProgress(100, result.IsGranted ? "The licence activation is released" : result.Reason);
+            TrayProgressBarManager.Instance.ReportProgress(100, result.IsActivated ? "The licence activation is released" : result.Reason);
             CrossAppSignallingServices.Instance.DeleteSignal(CrossAppSignallingServices.Signal_RequestToRemoveLicenseActivationBeforeUninstallation);
             TrayProgressBarManager.Instance.ReportCompleted();
         }

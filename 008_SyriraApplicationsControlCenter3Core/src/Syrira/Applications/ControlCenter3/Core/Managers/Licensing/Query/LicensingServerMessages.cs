@@ -15,13 +15,13 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query
     /// </summary>
     public class LicenseActivationResult
     {
-        public bool IsGranted { get; set; }
+        public bool IsActivated { get; set; }
         public bool IsKeyAlreadyInUse { get; set; }
         public string Reason { get; set; }
 
         internal LicenseActivationResult(LicensingServerAnswer answer)
         {
-            IsGranted = answer != null && answer.Granted;
+            IsActivated = answer != null && answer.Granted;
             IsKeyAlreadyInUse = answer != null && answer.KeyAlreadyInUse;
             Reason = answer != null ? answer.Reason : SyriraLicensingManager.Instance.LastRefusalReason;
         }

@@ -19,6 +19,11 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query
         public static volatile SyriraLicensingManager Instance = new SyriraLicensingManager();
 
         #region Members
+        /// <summary>
+        /// The licence-expiry notification is offered from this many days before the end.
+        /// </summary>
+        public const int DaysBeforeExpirationToWarn = 14;
+
         private volatile LicensingServerAnswer mGrant;
         private readonly object mDeviceIdentifierLock = new object();
 
@@ -103,6 +108,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query
 
         /// <summary>
         /// Gives this device's activation back to the licence server, as asked before an uninstallation.
+        /// IsActivated of the result tells whether the server granted the release.
         /// </summary>
         public LicenseActivationResult ReleaseActivation()
         {
