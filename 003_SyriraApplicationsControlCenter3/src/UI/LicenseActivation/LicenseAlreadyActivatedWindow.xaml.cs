@@ -1,7 +1,6 @@
 using Syrira.Applications.ControlCenter3.Core.Extensions;
 using Syrira.Applications.TelneRen2.Artifacts;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
-using Syrira.Infra.CommonUtilities.Web;
 using System.Windows;
 
 namespace Syrira.Applications.ControlCenter3.UI.UI.LicenseActivation

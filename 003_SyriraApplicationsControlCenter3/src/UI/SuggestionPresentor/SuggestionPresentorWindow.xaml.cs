@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.Service;
 using Syrira.Applications.ControlCenter3.UI.Controllers.E_Preferences.C_Interface;
-using Syrira.Applications.ControlCenter3.OSA.WindowsExplorer.UI.WindowInteractor;
 
 using System.Runtime.InteropServices;
 using System;
