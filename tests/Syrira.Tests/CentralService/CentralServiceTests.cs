@@ -64,25 +64,13 @@ namespace Syrira.Tests.CentralService
         }
 
         [Fact]
-        public void SyncCorpusWithLanguageSettings_KeepsOnlyTheSelectedLanguages_AndRewritesOnlyOnChangeUnlessForced()
+        public void SyncCorpusWithLanguageSettings_KeepsOnlyTheSelectedLanguages()
         {
             var selection = new Dictionary<string, bool> { { "eng", true }, { "fra", false }, { "deu", true } };
-            Action saveSelection = () => File.WriteAllText(Path.Combine(SyriraPathExtensions.ConfigurationFolder(), "V2_Configuration_PredictionProfile.json"),
+            File.WriteAllText(Path.Combine(SyriraPathExtensions.ConfigurationFolder(), "V2_Configuration_PredictionProfile.json"),
                 new V2_Configuration_PredictionProfile { SelectedLanguages_DictionaryBetweenStringAndBool = selection.JsonSerialize() }.JsonSerialize());
-            Func<List<string>> corpusLanguages = () => File.ReadAllText(Path.Combine(CentralFolder, "CorpusLanguages.json")).JsonDeserialize<List<string>>();
-            var central = new PeripheralsWcfService();
-            saveSelection();
-            central.Services_SyncCorpusWithLanguageSettings(true);
-            Assert.Equal(new[] { "deu", "eng" }, corpusLanguages());
-
-            Assert.False(central.Services_SyncCorpusWithLanguageSettings(false));
-            Assert.True(central.Services_SyncCorpusWithLanguageSettings(true));
-
-            selection["fra"] = true;
-            selection["eng"] = false;
-            saveSelection();
-            Assert.True(central.Services_SyncCorpusWithLanguageSettings(false));
-            Assert.Equal(new[] { "deu", "fra" }, corpusLanguages());
+            new PeripheralsWcfService().Services_SyncCorpusWithLanguageSettings(false);
+            Assert.Equal(new[] { "deu", "eng" }, File.ReadAllText(Path.Combine(CentralFolder, "CorpusLanguages.json")).JsonDeserialize<List<string>>());
         }
 
         [Fact]

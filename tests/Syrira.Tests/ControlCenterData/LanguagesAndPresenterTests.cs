@@ -1,4 +1,5 @@
 using Microsoft.Win32;
+using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.InputLanguages;
 using Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor;
 using Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.Service;
@@ -23,6 +24,10 @@ namespace Syrira.Tests.ControlCenterData
             var root = TestDataFolder.Root;
             var keyPath = @"Software\SyriraTests\" + Guid.NewGuid().ToString("N");
             Environment.SetEnvironmentVariable("SyriraInputLanguagesRegistryKey", keyPath);
+            // The user switched English off and never chose for French.
+            var profile = ConfigManager.Instance.PredictionProfile;
+            profile.SelectedLanguages_DictionaryBetweenStringAndBool = "{\"eng\":false}";
+            ConfigManager.Instance.UpdatePredictionProfile(profile, false);
             try
             {
                 using (var key = Registry.CurrentUser.CreateSubKey(keyPath))
@@ -42,6 +47,7 @@ namespace Syrira.Tests.ControlCenterData
                 var state = LanguagesManager.Instance.GetLanguagesState().ToDictionary(e => e.Language3Iso);
                 Assert.Equal(new[] { "eng", "fra", "jpn" }, state.Keys.OrderBy(e => e));
                 Assert.True(state["fra"].IsSupported && state["fra"].IsSelected);
+                Assert.False(state["eng"].IsSelected);
                 Assert.Equal("French", state["fra"].LanguageFriendlyName);
                 Assert.False(state["jpn"].IsSupported || state["jpn"].IsSelected);
                 var canBeAdded = LanguagesManager.Instance.GetSupportedLanguages3IsoList().ToList();

@@ -15,7 +15,6 @@ namespace Syrira.Tests.OnlineServices
     /// </summary>
     public sealed class OnlineServicesStandIn : IDisposable
     {
-        public readonly string DataRoot = TestDataFolder.Root;
         public readonly string ReleasesFolder = Directory.CreateDirectory(Path.Combine(TestDataFolder.Root, "Releases", Guid.NewGuid().ToString("N"))).FullName;
         public readonly string Address;
         private readonly OnlineServicesHost mHost;

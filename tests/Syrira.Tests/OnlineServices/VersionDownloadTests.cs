@@ -1,3 +1,4 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader;
 using Syrira.Infra.CommonUtilities;
@@ -20,6 +21,7 @@ namespace Syrira.Tests.OnlineServices
             new Random(7).NextBytes(mInstaller);
             File.WriteAllBytes(Path.Combine(standIn.ReleasesFolder, "SyriraSetup.exe"), mInstaller);
             WriteManifest(99.5);
+            ConfigManager.Instance.Version.Syrira_InstalledVersionNumber = 3.2;
         }
 
         private void WriteManifest(double version)
@@ -27,6 +29,17 @@ namespace Syrira.Tests.OnlineServices
             File.WriteAllText(Path.Combine(mStandIn.ReleasesFolder, "manifest.json"),
                 "{\"Version\":" + version.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",\"NewFeatures\":[\"Faster\",\"Smarter\"],"
                 + "\"X64InstallerUrl\":\"releases/files/SyriraSetup.exe\",\"X86InstallerUrl\":\"releases/files/SyriraSetup.exe\"}");
+        }
+
+        private class PostCountingContext : SynchronizationContext
+        {
+            public int Posts;
+
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                Interlocked.Increment(ref Posts);
+                base.Post(callback, state);
+            }
         }
 
         private static string SetupFile(string name)
@@ -85,9 +98,9 @@ namespace Syrira.Tests.OnlineServices
         }
 
         [Fact]
-        public void OlderManifestOffersNothingAndFailedDownloadsCallTheErrorBack()
+        public void InstalledVersionInTheManifestOffersNothingAndFailedDownloadsCallTheErrorBack()
         {
-            WriteManifest(0.5);
+            WriteManifest(3.2);
             VersionDetailsDownloaderManager.Instance.Start();
             OnlineServicesStandIn.WaitUntil(() => VersionDetailsDownloaderManager.Instance.NewVersionData() == null);
             VersionDetailsDownloaderManager.Instance.Shutdown();
@@ -98,8 +111,14 @@ namespace Syrira.Tests.OnlineServices
             SetupFileDownloaderManager.Instance.Async_DownloadLatestSyriraVersion(e => downloaded = e, () => errors++);
             OnlineServicesStandIn.WaitUntil(() => downloaded != null);
 
+            // The error comes on the caller's context, where the new-version notification closes its window.
+            var callersContext = new PostCountingContext();
+            var previousContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(callersContext);
             SetupFileDownloaderManager.Instance.Async_DownloadSyriraVersion("releases/files/Missing.exe", e => { }, e => downloaded = e, () => errors++);
+            SynchronizationContext.SetSynchronizationContext(previousContext);
             OnlineServicesStandIn.WaitUntil(() => errors == 1);
+            Assert.Equal(1, callersContext.Posts);
             Assert.False(File.Exists(SetupFile("Missing.exe")));
 
             OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());

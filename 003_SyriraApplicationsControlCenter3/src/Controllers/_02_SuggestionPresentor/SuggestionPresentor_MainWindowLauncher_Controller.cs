@@ -1,7 +1,6 @@
 namespace Syrira.Applications.ControlCenter3.UI.Controllers._02_SuggestionPresentor
 {
     using Syrira.Applications.ControlCenter3.UI.UI.SuggestionPresentor;
-    using System.Windows.Interop;
 
     /// <summary>
     /// Creates the suggestion overlay once the main window has loaded. Its constructor registers it
@@ -18,10 +17,6 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers._02_SuggestionPresen
         internal override void WireOnLoaded()
         {
             SuggestionWindow = new SuggestionPresentorWindow();
-
-            // The window shows itself without activation at the first suggestion, which needs its
-            // native handle; creating the handle here keeps it hidden until then.
-            new WindowInteropHelper(SuggestionWindow).EnsureHandle();
         }
 
         internal override void WireOnClosed()

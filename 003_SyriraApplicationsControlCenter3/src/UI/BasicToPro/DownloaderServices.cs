@@ -1,3 +1,4 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.OnlineServices;
 using Syrira.Data.ConfigurationDB.CustomMade;
 using Syrira.Infra.CommonExtensions;
 using System;
@@ -17,7 +18,7 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.BasicToPro
 			{
 				using (var wc = new WebClient())
 				{
-					var plainVersionResponse = "https://releases.example/releases-professional/__NEWCOMERS__";
+					var plainVersionResponse = SyriraOnlineServicesClient.AddressOf("releases/files/__NEWCOMERS__");
 					var firstContact = wc.DownloadString(plainVersionResponse);
 
 					if (firstContact.WithStringContent())

@@ -7,10 +7,6 @@ namespace Syrira.Infra.CommonExtensions
     public static class StringExtensions
     {
         /// <summary>
-        /// Formats with the invariant culture; a format that does not match its arguments gives the
-        /// format text itself rather than an exception.
-        /// </summary>
-        /// <summary>
         /// True when the text holds something other than white space.
         /// </summary>
         public static bool WithStringContent(this string text)
@@ -39,6 +35,10 @@ namespace Syrira.Infra.CommonExtensions
             System.IO.File.WriteAllText(path, content);
         }
 
+        /// <summary>
+        /// Formats with the invariant culture; a format that does not match its arguments gives the
+        /// format text itself rather than an exception.
+        /// </summary>
         public static string SafeFormat(this string format, params object[] args)
         {
             if (format == null)

@@ -1,7 +1,9 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.Chrome;
 using Syrira.Applications.ControlCenter3.Core.Managers.Notifications;
 using Syrira.Applications.ControlCenter3.Core.Utilities;
 using Syrira.Applications.ControlCenter3.UI.UI.Anywhere.Controllers;
 using Syrira.Infra.CommonExtensions;
+using Syrira.Model.EW.Core.Chrome;
 using System.Windows;
 
 namespace Syrira.Applications.ControlCenter3.UI.UI.Notifications.Controllers.ChromeExtensionUpdated

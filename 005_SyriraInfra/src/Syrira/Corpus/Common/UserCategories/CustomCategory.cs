@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace Syrira.Corpus.Common.UserCategories
@@ -10,10 +9,7 @@ namespace Syrira.Corpus.Common.UserCategories
     {
         public string Name { get; set; }
         public CustomCategoryType Type { get; set; }
-        public DateTime CreatedAt { get; set; }
         public bool IsShared { get; set; }
-        public int DocumentsCount { get; set; }
-        public long SentencesCount { get; set; }
 
         /// <summary>
         /// Each word in lower case with how often the documents use it.

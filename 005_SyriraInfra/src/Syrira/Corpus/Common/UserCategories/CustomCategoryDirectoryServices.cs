@@ -96,9 +96,6 @@ namespace Syrira.Corpus.Common.UserCategories
             {
                 Name = name,
                 Type = type,
-                CreatedAt = DateTime.Now,
-                DocumentsCount = importState.UniqueExploredFilesCount,
-                SentencesCount = importState.TotalSentencesToLearn,
                 Words = words,
                 Sentences = type == CustomCategoryType.Comprehensive ? importState.Sentences.ToList() : null,
             };

@@ -39,9 +39,9 @@ namespace Syrira.Adapter.CentralWcfConnector.Clients
             return CallCentralService(service => service.Data_TopLinkedCategories());
         }
 
-        public bool Services_SyncCorpusWithLanguageSettings(bool forceResync)
+        public void Services_SyncCorpusWithLanguageSettings(bool forceResync)
         {
-            return CallCentralService(service => service.Services_SyncCorpusWithLanguageSettings(forceResync));
+            CallCentralService(service => { service.Services_SyncCorpusWithLanguageSettings(forceResync); return true; });
         }
 
         public int Services_LearnFromDocuments(string[] documentPaths)

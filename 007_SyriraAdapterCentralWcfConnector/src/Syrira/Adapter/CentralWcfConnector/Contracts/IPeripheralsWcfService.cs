@@ -18,11 +18,10 @@ namespace Syrira.Adapter.CentralWcfConnector.Contracts
         string Data_TopLinkedCategories();
 
         /// <summary>
-        /// Makes the corpus languages the ones the prediction profile marks selected; true when they
-        /// were written, which without forceResync happens only when they changed.
+        /// Makes the corpus languages the ones the prediction profile marks selected.
         /// </summary>
         [OperationContract]
-        bool Services_SyncCorpusWithLanguageSettings(bool forceResync);
+        void Services_SyncCorpusWithLanguageSettings(bool forceResync);
 
         /// <summary>
         /// Records where the user's data lives; a path other than the one already recorded replaces

@@ -48,7 +48,10 @@ namespace Syrira.Central.Controller.Core.Services
             return (linkedCategories ?? new Dictionary<string, double>()).JsonSerialize();
         }
 
-        public bool Services_SyncCorpusWithLanguageSettings(bool forceResync)
+        /// <summary>
+        /// The stand-in records the selection whether or not it changed, so forceResync changes nothing.
+        /// </summary>
+        public void Services_SyncCorpusWithLanguageSettings(bool forceResync)
         {
             var predictionProfile = ReadTextIfExists(Path.Combine(SyriraPathExtensions.ConfigurationFolder(), nameof(V2_Configuration_PredictionProfile) + ".json")).JsonDeserialize<V2_Configuration_PredictionProfile>();
             var languages = predictionProfile?.SelectedLanguages_DictionaryBetweenStringAndBool.JsonDeserialize<Dictionary<string, bool>>() ?? new Dictionary<string, bool>();
@@ -56,12 +59,7 @@ namespace Syrira.Central.Controller.Core.Services
 
             lock (CentralDataLock)
             {
-                var corpusLanguagesFilePath = CentralDataFilePath("CorpusLanguages.json");
-                var corpusLanguages = ReadTextIfExists(corpusLanguagesFilePath).JsonDeserialize<List<string>>();
-                if (!forceResync && corpusLanguages != null && corpusLanguages.SequenceEqual(selectedLanguages))
-                    return false;
-                File.WriteAllText(corpusLanguagesFilePath, selectedLanguages.JsonSerialize());
-                return true;
+                File.WriteAllText(CentralDataFilePath("CorpusLanguages.json"), selectedLanguages.JsonSerialize());
             }
         }
 

@@ -21,7 +21,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers
         public int SyriraerLevel_MinutesGainedForLevel { get; set; }
 
         /// <summary>
-        /// The day the time gained reached the current level, for the time award; null at level 1.
+        /// When the time gained reached the current level (the day, or the moment this run saw it), for
+        /// the time award; null at level 1.
         /// </summary>
         internal DateTime? SyriraerLevel_ReachedUtc { get; set; }
 

@@ -12,7 +12,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Chrome
         public string ExtensionVersion { get; set; }
 
         /// <summary>
-        /// When the extension was first found installed, or found at a new version, by this run.
+        /// When this run found the extension installed with no version stored before, and when it
+        /// found a new version.
         /// </summary>
         public DateTime? ExtensionInstalledUtc { get; set; }
         public DateTime? ExtensionUpdatedUtc { get; set; }

@@ -43,6 +43,11 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.DeepLink
 
         readonly object RunLock = new object();
 
+        /// <summary>
+        /// When documents were last handed to the central service to learn from.
+        /// </summary>
+        public DateTime? DocumentsLastHandedOverUtc { get; private set; }
+
         #endregion Members
 
         #region Deep link
@@ -90,14 +95,22 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.DeepLink
 
             if (!runSilentOnly)
                 TrayProgressBarManager.Instance.ReportProgress(0, "Learning from your documents");
-            AdapterPeripheralsWcfClient.Instance.Services_LearnFromDocuments(pending.Select(e => e.FullName).ToArray());
+            // The bar is hidden again even when the central service can't be reached.
+            try
+            {
+                AdapterPeripheralsWcfClient.Instance.Services_LearnFromDocuments(pending.Select(e => e.FullName).ToArray());
 
-            var handed = HandedDocuments();
-            foreach (var document in pending)
-                handed[document.FullName] = document.LastWriteTimeUtc;
-            File.WriteAllText(HandedDocumentsFilePath(), handed.JsonSerialize());
-            if (!runSilentOnly)
-                TrayProgressBarManager.Instance.ReportCompleted();
+                var handed = HandedDocuments();
+                foreach (var document in pending)
+                    handed[document.FullName] = document.LastWriteTimeUtc;
+                File.WriteAllText(HandedDocumentsFilePath(), handed.JsonSerialize());
+                DocumentsLastHandedOverUtc = DateTime.UtcNow;
+            }
+            finally
+            {
+                if (!runSilentOnly)
+                    TrayProgressBarManager.Instance.ReportCompleted();
+            }
         }
 
         /// <summary>

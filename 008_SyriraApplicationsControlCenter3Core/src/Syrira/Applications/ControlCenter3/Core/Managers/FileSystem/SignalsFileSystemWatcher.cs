@@ -90,7 +90,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.FileSystem
 
         /// <summary>
         /// The file may still be open by its writer, so reading is tried a few times; an empty or
-        /// vanished file is no request yet.
+        /// vanished file is no request yet. The file is shared while read, so a process writing the
+        /// next request, or the consumer deleting this one, is never refused.
         /// </summary>
         private static string ReadSignalContent(string path)
         {
@@ -98,8 +99,11 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.FileSystem
             {
                 try
                 {
-                    var content = File.ReadAllText(path);
-                    return content.Length == 0 ? null : content;
+                    using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+                    {
+                        var content = reader.ReadToEnd();
+                        return content.Length == 0 ? null : content;
+                    }
                 }
                 catch (FileNotFoundException)
                 {

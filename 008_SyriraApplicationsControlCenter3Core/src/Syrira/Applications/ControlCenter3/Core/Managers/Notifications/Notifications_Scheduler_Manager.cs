@@ -1,9 +1,11 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.ChromeExtension;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
+using Syrira.Applications.ControlCenter3.Core.Managers.DeepLink;
 using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter;
 using Syrira.Applications.ControlCenter3.Core.Managers.Licensing.Query;
 using Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader;
 using Syrira.Infra.CommonUtilities;
+using Syrira.Infra.CommonUtilities.Metadata;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -11,7 +13,7 @@ using System.Threading;
 namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications
 {
     /// <summary>
-    /// Decides which notifications are due: a cycle, every few minutes after Start or on demand,
+    /// Decides which notifications are due: a cycle, periodic after Start or on demand,
     /// presents each registered kind whose condition holds, unless the user switched the kind or its
     /// category off or it was shown too recently. Events are raised on a pool thread.
     /// </summary>
@@ -41,13 +43,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications
 
         private Notifications_Scheduler_Manager()
         {
-            // One line per kind the scheduler decides. A kind whose data another manager keeps is
-            // registered here by the issue that writes that manager, in the same form:
-            // LicenseAlmostExpired (licensing), NewSyriraVersionAvailable (versions), InviteOffering and
-            // InviteEarnedMoreDays (invitations), PersonalTimeAward and OfferSoundWhenLowActivity (personal
-            // statistics), ChromeExtensionMissing/RequiresRefresh/Updated (the Chrome extension).
-            // YourAllSet, PersonalizingExperience and BusinessEdition_License_Expired are shown by their
-            // own callers; WindowsDisplayScalingMismatch has no detector.
+            // One line per kind the scheduler decides. YourAllSet and BusinessEdition_License_Expired
+            // are shown by their own callers.
             RegisterNotification(NotificationName.FromBasicToProfessional, NotificationType.Feature,
                 () => ConfigManager.Instance.Edition == SyriraEditionType.Basic);
             RegisterNotification(NotificationName.L4B_RankPromotion, NotificationType.Top10RankPromotion,
@@ -67,6 +64,10 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Notifications
                 () => IsNotShownSince(NotificationName.ChromeExtensionUpdated, ChromeExtensionManager.Instance.State.ExtensionUpdatedUtc));
             RegisterNotification(NotificationName.GmailConflictWarning, NotificationType.System,
                 () => IsNotShownSince(NotificationName.GmailConflictWarning, ChromeExtensionManager.Instance.State.GmailConflictReportedUtc));
+            RegisterNotification(NotificationName.WindowsDisplayScalingMismatch, NotificationType.System,
+                () => SyriraMetadataFinder.Instance.Hardware_HasDisplayScalingMismatch());
+            RegisterNotification(NotificationName.PersonalizingExperience, NotificationType.System,
+                () => IsNotShownSince(NotificationName.PersonalizingExperience, DeepLinkManager.Instance.DocumentsLastHandedOverUtc));
             RegisterNotification(NotificationName.LicenseAlmostExpired, NotificationType.System,
                 () => !SyriraLicensingManager.Instance.HasLicenseExpired() && !SyriraLicensingManager.Instance.IsPerpetualLicense()
                     && SyriraLicensingManager.Instance.DaysRemaining() <= SyriraLicensingManager.DaysBeforeExpirationToWarn);

@@ -12,7 +12,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.TrayProgressBar
     }
 
     /// <summary>
-    /// Where long work (background tasks, the uninstallation) reports its progress for the tray's
+    /// Where long work (the deep link, the uninstallation) reports its progress for the tray's
     /// progress bar. Between Start and Shutdown reports raise the events on the reporter's thread;
     /// outside it they are dropped, since no window shows them.
     /// </summary>

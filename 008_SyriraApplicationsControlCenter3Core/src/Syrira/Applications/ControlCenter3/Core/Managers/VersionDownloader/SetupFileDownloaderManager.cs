@@ -16,7 +16,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
     /// <summary>
     /// Downloads an installer to the Setup data folder, one download at a time. The file gets its
     /// name only when complete, so a cancelled or failed download leaves none behind. Callbacks
-    /// come on the download's own thread.
+    /// come on the caller's synchronization context when it has one (the new-version notification
+    /// closes its window from the error callback), else on the download's own thread.
     /// </summary>
     public class SetupFileDownloaderManager
     {
@@ -34,7 +35,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
         public void Async_DownloadSyriraVersion(string url, Action<SetupFileDownloadProgress> progressCallback, Action<string> completedCallback, Action errorCallback)
         {
             var cancellation = BeginDownload();
-            new Thread(() => Download(url, cancellation.Token, progressCallback, completedCallback, errorCallback)) { IsBackground = true }.Start();
+            var context = SynchronizationContext.Current;
+            new Thread(() => Download(url, cancellation.Token, context, progressCallback, completedCallback, errorCallback)) { IsBackground = true }.Start();
         }
 
         /// <summary>
@@ -43,14 +45,15 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
         public void Async_DownloadLatestSyriraVersion(Action<string> completedCallback, Action errorCallback)
         {
             var cancellation = BeginDownload();
+            var context = SynchronizationContext.Current;
             new Thread(() =>
             {
                 var latest = VersionDetailsDownloaderManager.Instance.PollManifest();
                 var url = latest == null ? null : Environment.Is64BitOperatingSystem ? latest.X64InstallerUrl : latest.X86InstallerUrl;
                 if (string.IsNullOrWhiteSpace(url))
-                    errorCallback();
+                    CallBack(context, errorCallback);
                 else
-                    Download(url, cancellation.Token, null, completedCallback, errorCallback);
+                    Download(url, cancellation.Token, context, null, completedCallback, errorCallback);
             }) { IsBackground = true }.Start();
         }
 
@@ -68,7 +71,15 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
             return mActiveDownload = new CancellationTokenSource();
         }
 
-        private void Download(string url, CancellationToken cancellation, Action<SetupFileDownloadProgress> progressCallback, Action<string> completedCallback, Action errorCallback)
+        private static void CallBack(SynchronizationContext context, Action callback)
+        {
+            if (context == null)
+                callback();
+            else
+                context.Post(_ => callback(), null);
+        }
+
+        private void Download(string url, CancellationToken cancellation, SynchronizationContext context, Action<SetupFileDownloadProgress> progressCallback, Action<string> completedCallback, Action errorCallback)
         {
             var address = SyriraOnlineServicesClient.AddressOf(url);
             var setupPath = Path.Combine(SyriraPathExtensions.DataFolder("Setup"), Path.GetFileName(address.LocalPath));
@@ -92,7 +103,8 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
                         target.Write(buffer, 0, read);
                         downloaded += read;
                         progress.AlreadyDownloadedSizeInKiB = downloaded / 1024;
-                        progressCallback?.Invoke(progress);
+                        if (progressCallback != null)
+                            CallBack(context, () => progressCallback(progress));
                     }
                 }
 
@@ -109,10 +121,10 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
             {
                 File.Delete(partialPath);
                 if (!cancellation.IsCancellationRequested)
-                    errorCallback();
+                    CallBack(context, errorCallback);
                 return;
             }
-            completedCallback(setupPath);
+            CallBack(context, () => completedCallback(setupPath));
         }
         #endregion
     }

@@ -1,3 +1,4 @@
+using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.OnlineServices;
 using Syrira.Data.ConfigurationDB.CustomMade;
 using System;
@@ -44,12 +45,12 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
 
         #region Versions
         /// <summary>
-        /// The newest release when it is newer than the installed version, else null.
+        /// The newest release when it is newer than the version the installer last recorded, else null.
         /// </summary>
         public SyriraApplicationVersionEntry NewVersionData()
         {
             var latest = mLatestVersion;
-            return latest != null && latest.Version > InstalledVersion() ? latest : null;
+            return latest != null && latest.Version > ConfigManager.Instance.Version.Syrira_InstalledVersionNumber ? latest : null;
         }
 
         /// <summary>
@@ -63,15 +64,6 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.VersionDownloader
             if (SyriraOnlineServicesClient.TryGet("releases/manifest", out latest, out error))
                 mLatestVersion = latest;
             return mLatestVersion;
-        }
-
-        /// <summary>
-        /// Versions read as major.minor with two minor digits (3.5 is 3.05), as the manifest writes them.
-        /// </summary>
-        public static double InstalledVersion()
-        {
-            var version = typeof(VersionDetailsDownloaderManager).Assembly.GetName().Version;
-            return version.Major + version.Minor / 100.0;
         }
         #endregion
     }

@@ -50,9 +50,9 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Activation
                 }
                 catch (Exception)
                 {
-                    // The central service keeps the languages it last synced, and the languages
-                    // initializer syncs them again on the next start when they differ, so a
-                    // failed sync doesn't undo the activation.
+                    // The central service keeps the languages it last synced until the next
+                    // change of languages syncs them again; a failed sync doesn't undo the
+                    // activation.
                 }
                 owner.CrossThreadExecute(onActivated);
             });

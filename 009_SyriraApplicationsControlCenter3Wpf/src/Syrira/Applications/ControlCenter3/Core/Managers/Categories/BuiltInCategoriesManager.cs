@@ -10,7 +10,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Categories
     /// <summary>
     /// The built-in categories page: one toggle per category in its group's panel, a counter of
     /// the selected ones per group, and the selection kept in the prediction profile as the list
-    /// of the selected names, which the dashboard and the central service read.
+    /// of the selected names, which the dashboard and the start page read.
     /// </summary>
     public class BuiltInCategoriesManager
     {
