@@ -23,7 +23,7 @@ namespace Syrira.Tests.ControlCenterState
             var scheduler = (Notifications_Scheduler_Manager)Activator.CreateInstance(typeof(Notifications_Scheduler_Manager), true);
             registerMore?.Invoke(scheduler);
             var cycleEnded = new ManualResetEventSlim();
-            scheduler.RegisterNotification(NotificationName.PersonalizingExperience, NotificationType.System, () => { cycleEnded.Set(); return false; });
+            scheduler.RegisterNotification(NotificationName.YourAllSet, NotificationType.System, () => { cycleEnded.Set(); return false; });
 
             var presented = new List<NotificationName>();
             scheduler.PresentNotificationEvent += name => { lock (presented) presented.Add(name); };
@@ -61,22 +61,22 @@ namespace Syrira.Tests.ControlCenterState
             Assert.DoesNotContain(NotificationName.L4B_NewSharedCategories, RunOnDemandCycle());
             Assert.False(Notifications_IO_Manager.Instance.IsNotificationEnabled(NotificationName.L4B_NewSharedCategories));
 
-            Action<Notifications_Scheduler_Manager> alwaysDue = scheduler => scheduler.RegisterNotification(NotificationName.WindowsDisplayScalingMismatch, NotificationType.InviteAward, () => true);
+            Action<Notifications_Scheduler_Manager> alwaysDue = scheduler => scheduler.RegisterNotification(NotificationName.BusinessEdition_License_Expired, NotificationType.InviteAward, () => true);
             var master = ConfigManager.Instance.Master;
             master.Notifications_MainSettings_EnableAchievementNotifications = false;
             ConfigManager.Instance.UpdateMaster(master);
             try
             {
-                Assert.DoesNotContain(NotificationName.WindowsDisplayScalingMismatch, RunOnDemandCycle(alwaysDue));
+                Assert.DoesNotContain(NotificationName.BusinessEdition_License_Expired, RunOnDemandCycle(alwaysDue));
             }
             finally
             {
                 master.Notifications_MainSettings_EnableAchievementNotifications = true;
                 ConfigManager.Instance.UpdateMaster(master);
             }
-            Assert.Contains(NotificationName.WindowsDisplayScalingMismatch, RunOnDemandCycle(alwaysDue));
+            Assert.Contains(NotificationName.BusinessEdition_License_Expired, RunOnDemandCycle(alwaysDue));
             // Shown just now, so even a condition that holds waits for the minimum time.
-            Assert.DoesNotContain(NotificationName.WindowsDisplayScalingMismatch, RunOnDemandCycle(alwaysDue));
+            Assert.DoesNotContain(NotificationName.BusinessEdition_License_Expired, RunOnDemandCycle(alwaysDue));
         }
     }
 }
