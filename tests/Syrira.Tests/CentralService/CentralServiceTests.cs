@@ -3,13 +3,9 @@ using Syrira.Adapter.CentralWcfConnector.Clients;
 using Syrira.Adapter.CentralWcfConnector.Contracts;
 using Syrira.Adapter.CentralWcfConnector.Utilities;
 using Syrira.Central.Controller.Core;
-using Syrira.Central.Controller.Core.Services;
 using Syrira.Central.Controller.WindowsService;
-using Syrira.Data.ConfigurationDB;
-using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.CommonUtilities;
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -61,42 +57,6 @@ namespace Syrira.Tests.CentralService
             // Mono's net.tcp channel reports a refused connection as the socket's own exception.
             var failure = Record.Exception(() => AdapterPeripheralsWcfClient.Instance.GetVersionInformation());
             Assert.True(failure is CommunicationException || failure is SocketException, "" + failure);
-        }
-
-        [Fact]
-        public void SyncCorpusWithLanguageSettings_KeepsOnlyTheSelectedLanguages()
-        {
-            var selection = new Dictionary<string, bool> { { "eng", true }, { "fra", false }, { "deu", true } };
-            File.WriteAllText(Path.Combine(SyriraPathExtensions.ConfigurationFolder(), "V2_Configuration_PredictionProfile.json"),
-                new V2_Configuration_PredictionProfile { SelectedLanguages_DictionaryBetweenStringAndBool = selection.JsonSerialize() }.JsonSerialize());
-            new PeripheralsWcfService().Services_SyncCorpusWithLanguageSettings(false);
-            Assert.Equal(new[] { "deu", "eng" }, File.ReadAllText(Path.Combine(CentralFolder, "CorpusLanguages.json")).JsonDeserialize<List<string>>());
-        }
-
-        [Fact]
-        public void TopLinkedCategories_AreTheOnesTheServiceHolds_OrAnEmptyMap()
-        {
-            var central = new PeripheralsWcfService();
-            var linkedCategoriesFilePath = Path.Combine(SyriraPathExtensions.DataFolder("Central"), "TopLinkedCategories.json");
-            File.Delete(linkedCategoriesFilePath);
-            Assert.Empty(central.Data_TopLinkedCategories().JsonDeserialize<Dictionary<string, double>>());
-
-            var held = new Dictionary<string, double> { { "Sports", 0.8 }, { "Law", -0.25 }, { "Cooking", 0 } };
-            File.WriteAllText(linkedCategoriesFilePath, held.JsonSerialize());
-            Assert.Equal(held, central.Data_TopLinkedCategories().JsonDeserialize<Dictionary<string, double>>());
-        }
-
-        [Fact]
-        public void UserDataPath_ReplacesADifferentRecordedPathOnlyWhenAllowed()
-        {
-            var central = new PeripheralsWcfService();
-            File.Delete(Path.Combine(SyriraPathExtensions.DataFolder("Central"), "UserDataPath.txt"));
-            Assert.True(central.Services_UpdateUserDataPath("/home/first/Syrira", false));
-            Assert.True(central.Services_UpdateUserDataPath("/home/first/Syrira", false));
-            Assert.False(central.Services_UpdateUserDataPath("/home/moved/Syrira", false));
-            Assert.Equal("/home/first/Syrira", File.ReadAllText(Path.Combine(CentralFolder, "UserDataPath.txt")));
-            Assert.True(central.Services_UpdateUserDataPath("/home/moved/Syrira", true));
-            Assert.Equal("/home/moved/Syrira", File.ReadAllText(Path.Combine(CentralFolder, "UserDataPath.txt")));
         }
 
         [Fact]

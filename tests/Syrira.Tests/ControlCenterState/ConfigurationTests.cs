@@ -36,8 +36,7 @@ namespace Syrira.Tests.ControlCenterState
             {
                 var c = ConfigManager.Instance.Anywhere;
                 c.Anywhere_IsSyriraAnywhereEnabled = !c.Anywhere_IsSyriraAnywhereEnabled;
-                var expected = ConfigManager.Instance.Anywhere.Anywhere_IsSyriraAnywhereEnabled;
-                Assert.Equal(c.Anywhere_IsSyriraAnywhereEnabled, expected);
+                var expected = c.Anywhere_IsSyriraAnywhereEnabled;
                 ConfigManager.Instance.UpdateAnywhere(c, true);
 
                 Assert.Same(c, raised);

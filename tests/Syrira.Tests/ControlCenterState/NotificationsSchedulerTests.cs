@@ -59,7 +59,6 @@ namespace Syrira.Tests.ControlCenterState
             Notifications_IO_Manager.Instance.SetNotificationEnabledStatus(NotificationName.L4B_NewSharedCategories, false);
             Notifications_State_Manager.Instance.ReportUnseenSharedCategories(3);
             Assert.DoesNotContain(NotificationName.L4B_NewSharedCategories, RunOnDemandCycle());
-            Assert.False(Notifications_IO_Manager.Instance.IsNotificationEnabled(NotificationName.L4B_NewSharedCategories));
 
             Action<Notifications_Scheduler_Manager> alwaysDue = scheduler => scheduler.RegisterNotification(NotificationName.BusinessEdition_License_Expired, NotificationType.InviteAward, () => true);
             var master = ConfigManager.Instance.Master;

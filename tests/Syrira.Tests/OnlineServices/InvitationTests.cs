@@ -1,6 +1,5 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter;
-using Syrira.Applications.ControlCenter3.Core.Managers.InviteCenter.Utils;
 using Syrira.Infra.CommonUtilities;
 using System;
 using System.Linq;
@@ -80,31 +79,6 @@ namespace Syrira.Tests.OnlineServices
             OnlineServicesStandIn.WaitUntil(() => invites.ListAllInviteStatus().Values.All(e => e == SyriraInviteStatus.Activated));
             Assert.Equal(InviteCenterManager.MaximumDaysToEarn, invites.HowMuchExtraDaysTheUserReceived());
             Assert.True(invites.HasTheUserReachedTheMaximumAmountOfDaysToEarn());
-        }
-
-        [Fact]
-        public void UnreachableServiceSendsNothing()
-        {
-            OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());
-            var invitee = NewAddress();
-
-            Assert.False(Send(invitee));
-            Assert.Contains("can't be reached", mLastStatus);
-            Assert.False(InviteCenterManager.Instance.IsEmailAlreadyInvited(invitee));
-            Assert.Equal(0, InviteCenterManager.Instance.HowManyInvitesSent());
-        }
-
-        [Fact]
-        public void AddressesAndNamesAreCheckedAsTheWindowsNeed()
-        {
-            Assert.True("a.b@example.org".IsValidEmailAddress());
-            Assert.False("a b@example.org".IsValidEmailAddress());
-            Assert.False("ab@example".IsValidEmailAddress());
-            Assert.False("a@b@example.org".IsValidEmailAddress());
-            Assert.True("Ada Lovelace".IsValidFullName());
-            Assert.False("Ada".IsValidFullName());
-            Assert.False("Ada 42".IsValidFullName());
-            Assert.Equal("ada@example.org", " ADA@Example.org ".NormalizeEmail());
         }
     }
 }

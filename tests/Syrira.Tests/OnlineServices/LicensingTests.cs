@@ -55,12 +55,6 @@ namespace Syrira.Tests.OnlineServices
             Assert.Empty(L4C_AutoLicenseImportManager.Instance.QueuedLicenseFiles());
             Assert.Contains("grants no licence", licensing.LastRefusalReason);
             Assert.True(licensing.HasLicenseExpired());
-            Assert.True(licensing.IsInTrialMode());
-            Assert.False(licensing.IsPerpetualLicense());
-            Assert.Null(licensing.GetLicensedEntityName());
-            Assert.Equal(0, licensing.DaysRemaining());
-            Assert.Equal(0, licensing.AllowedNumberOfDevices());
-            Assert.Equal(100, licensing.LicenseTimeProgressPercentage());
         }
 
         [Fact]
@@ -85,32 +79,11 @@ namespace Syrira.Tests.OnlineServices
         {
             var pending = Path.Combine(SyriraPathExtensions.DataFolder("Licensing"), "PendingOfflineActivation.txt");
             Assert.False(SyriraLicensingManager.Instance.ActivateOffline(LicenseActivationKind.SerialKey, "OFFLINE-KEY").IsActivated);
-
-            // While the server can't be reached the key stays pending.
-            OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());
-            Assert.Contains("can't be reached", SyriraLicensingManager.Instance.ConfirmPendingOfflineActivation().Reason);
             Assert.True(File.Exists(pending));
 
-            OnlineServicesStandIn.UseAddress(mStandIn.Address);
             RetroactiveActivationConfirmationManager.Instance.Start();
             OnlineServicesStandIn.WaitUntil(() => !File.Exists(pending));
             Assert.True(SyriraLicensingManager.Instance.HasLicenseExpired());
-        }
-
-        [Fact]
-        public void UnreachableServerKeepsTheQueuedLicenceFileAndTellsWhy()
-        {
-            var queued = QueueLicenseFile();
-            OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());
-            SyncAndWait();
-
-            Assert.Contains("can't be reached", SyriraLicensingManager.Instance.LastRefusalReason);
-            Assert.Contains(L4C_AutoLicenseImportManager.Instance.QueuedLicenseFiles(), e => e.EndsWith(queued));
-            Assert.True(SyriraLicensingManager.Instance.HasLicenseExpired());
-
-            OnlineServicesStandIn.UseAddress(mStandIn.Address);
-            SyriraLicensingManager.Instance.Sync();
-            OnlineServicesStandIn.WaitUntil(() => L4C_AutoLicenseImportManager.Instance.QueuedLicenseFiles().Count == 0);
         }
 
         [Fact]

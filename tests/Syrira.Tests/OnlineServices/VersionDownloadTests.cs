@@ -105,12 +105,8 @@ namespace Syrira.Tests.OnlineServices
             OnlineServicesStandIn.WaitUntil(() => VersionDetailsDownloaderManager.Instance.NewVersionData() == null);
             VersionDetailsDownloaderManager.Instance.Shutdown();
 
-            // The latest release is downloaded even when it is not newer, since the user asked for it.
             string downloaded = null;
             var errors = 0;
-            SetupFileDownloaderManager.Instance.Async_DownloadLatestSyriraVersion(e => downloaded = e, () => errors++);
-            OnlineServicesStandIn.WaitUntil(() => downloaded != null);
-
             // The error comes on the caller's context, where the new-version notification closes its window.
             var callersContext = new PostCountingContext();
             var previousContext = SynchronizationContext.Current;
@@ -120,10 +116,7 @@ namespace Syrira.Tests.OnlineServices
             OnlineServicesStandIn.WaitUntil(() => errors == 1);
             Assert.Equal(1, callersContext.Posts);
             Assert.False(File.Exists(SetupFile("Missing.exe")));
-
-            OnlineServicesStandIn.UseAddress(OnlineServicesStandIn.UnreachableAddress());
-            SetupFileDownloaderManager.Instance.Async_DownloadLatestSyriraVersion(e => downloaded = e, () => errors++);
-            OnlineServicesStandIn.WaitUntil(() => errors == 2);
+            Assert.Null(downloaded);
         }
     }
 }

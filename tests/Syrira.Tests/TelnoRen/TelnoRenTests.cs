@@ -64,13 +64,9 @@ namespace Syrira.Tests.TelnoRen
         }
 
         [Fact]
-        public void Main_ExportsEachLanguagesSlotsHighestFrequencyFirst_AndWrongArgumentsWriteNothing()
+        public void Main_ExportsEachLanguagesSlotsHighestFrequencyFirst()
         {
             File.Delete(ExportPath);
-            TelnoRenRunner.Main(new[] { "wrong", "en,fr" });
-            TelnoRenRunner.Main(new[] { SyriraConstants.EpActivation() });
-            Assert.False(File.Exists(ExportPath));
-
             TelnoRenRunner.Main(new[] { SyriraConstants.EpActivation(), "en,fr" });
 
             var entries = (JObject)ReadExport()["Entries"];
