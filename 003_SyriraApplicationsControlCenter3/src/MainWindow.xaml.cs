@@ -129,6 +129,7 @@ namespace Syrira.Applications.ControlCenter3.UI
 
                 new PredictionLanguages_ActiveLanguages_Controller(),
                 new PredictionLanguages_AddNewLanguage_Controller(),
+                new PredictionCategories_BuiltInCategories_Controller(),
                 new PredictionCategories_CustomCategories_Controller(),
                 new CreatePredictionCategory_Panels_Controller(),
                 new CreatePredictionCategory_Scanning_Controller(),

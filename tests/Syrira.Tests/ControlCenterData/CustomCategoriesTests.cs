@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Syrira.Infra.CommonExtensions;
 using Xunit;
 
@@ -80,6 +81,35 @@ namespace Syrira.Tests.ControlCenterData
             Assert.Equal(CustomCategoryType.Comprehensive, category.Type);
             Assert.Equal(3, category.Sentences.Count);
 
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int chmod(string path, uint mode);
+
+        [DllImport("libc")]
+        private static extern int setfsuid(uint fsuid);
+
+        /// <summary>
+        /// A subfolder the user may not read is skipped and the rest is still read. Root reads every
+        /// folder, so the scan runs with this thread's file-system user set to "nobody".
+        /// </summary>
+        [Fact]
+        public void ScanSkipsASubfolderItMayNotRead()
+        {
+            var folder = DocumentsFolder();
+            var locked = Directory.CreateDirectory(Path.Combine(folder, "Locked")).FullName;
+            File.WriteAllText(Path.Combine(locked, "secret.txt"), "Hidden words.");
+            Assert.Equal(0, chmod(locked, 0));
+            setfsuid(65534);
+            try
+            {
+                Assert.Equal(2, CustomCategoryDirectoryServices.Instance.ScanFolders(new[] { folder }, ImportSettings(true)).UniqueExploredFilesCount);
+            }
+            finally
+            {
+                setfsuid(0);
+                chmod(locked, Convert.ToUInt32("755", 8));
+            }
         }
     }
 }

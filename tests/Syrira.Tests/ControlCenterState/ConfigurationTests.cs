@@ -1,8 +1,11 @@
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Data.ConfigurationDB;
+using Syrira.Infra.CommonExtensions;
 using Syrira.Infra.CommonUtilities;
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Syrira.Tests.ControlCenterState
@@ -70,15 +73,19 @@ namespace Syrira.Tests.ControlCenterState
         }
 
         /// <summary>
-        /// A damaged section file gives the fresh installation's values instead of stopping the start.
+        /// A damaged section file gives the fresh installation's values instead of stopping the start;
+        /// a fresh master section predicts in the four built-in applications.
         /// </summary>
         [Fact]
         public void DamagedSectionFileGivesFreshValues()
         {
             File.WriteAllText(Path.Combine(SyriraPathExtensions.ConfigurationFolder(), "V2_Configuration_Interface.json"), "{ not json");
+            File.WriteAllText(Path.Combine(SyriraPathExtensions.ConfigurationFolder(), "V2_Configuration_Master.json"), "{ not json");
             var fresh = FreshManager();
             Assert.True(fresh.Interface.AcceptPredictions_UsingTabKey);
             Assert.False(fresh.Interface.IsSoundAssistanceEnabled);
+            var applications = fresh.Master.Applications_BuiltInApplications_DictionaryBetweenIntAndBool.JsonDeserialize<Dictionary<int, bool>>();
+            Assert.Equal(new[] { 1, 2, 3, 4 }, applications.Where(e => e.Value).Select(e => e.Key).OrderBy(e => e));
         }
     }
 }

@@ -38,9 +38,10 @@ namespace Syrira.Data.ConfigurationDB
         #region Applications and prediction
 
         /// <summary>
-        /// JSON of a Dictionary&lt;int, bool&gt;: built-in application id to whether prediction runs there.
+        /// JSON of a Dictionary&lt;int, bool&gt;: built-in application id to whether prediction runs there
+        /// (1 Word, 2 Outlook, 3 PowerPoint, 4 Excel).
         /// </summary>
-        public string Applications_BuiltInApplications_DictionaryBetweenIntAndBool { get; set; }
+        public string Applications_BuiltInApplications_DictionaryBetweenIntAndBool { get; set; } = "{\"1\":true,\"2\":true,\"3\":true,\"4\":true}";
 
         public bool Prediction_Advanced_OptimizeForPeopleWithDisabilities { get; set; }
         public bool Prediction_Advanced_OfferSpellingCorrectionsBasedOnUserVocabulary { get; set; } = true;

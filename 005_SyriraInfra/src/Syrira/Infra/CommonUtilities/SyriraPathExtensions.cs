@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace Syrira.Infra.CommonUtilities
@@ -52,6 +53,31 @@ namespace Syrira.Infra.CommonUtilities
         public static string SyriraLinkDBExportFullFilePath()
         {
             return Path.Combine(DataFolder("Exports"), "LinkDatabase.export");
+        }
+
+        /// <summary>
+        /// Files of the folder, and of its subfolders when asked, skipping the subfolders it may not
+        /// read (the Documents folder holds such junctions on Windows).
+        /// </summary>
+        public static List<string> SafeEnumerateFiles(string folder, string pattern, bool includeSubfolders = true)
+        {
+            var files = new List<string>();
+            var folders = new Stack<string>(new[] { folder });
+            while (folders.Count > 0)
+            {
+                var current = folders.Pop();
+                try
+                {
+                    files.AddRange(Directory.GetFiles(current, pattern));
+                    if (includeSubfolders)
+                        foreach (var subfolder in Directory.GetDirectories(current))
+                            folders.Push(subfolder);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
+            }
+            return files;
         }
     }
 }

@@ -132,13 +132,12 @@ namespace Syrira.Corpus.Common.UserCategories
         {
             var fileTypes = importSettings.CreateNewCategory_FileTypesToImport_DictionaryBetweenStringAndBool.SafeSelectedFileTypeList()
                 .Where(e => e.Value).Select(e => "." + e.Key.TrimStart('*', '.').ToLowerInvariant()).ToList();
-            var searchOption = importSettings.CreateNewCategory_IncludeSubDirectories ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
             var oldestUse = importSettings.CreateNewCategory_ShouldApplyTimeFrameLimitWhenImporting
                 ? DateTime.Now.AddDays(-importSettings.CreateNewCategory_ImportFileThatWereUsedXDaysAgo)
                 : DateTime.MinValue;
 
             var files = folders.Where(Directory.Exists)
-                .SelectMany(e => Directory.GetFiles(e, "*", searchOption))
+                .SelectMany(e => SyriraPathExtensions.SafeEnumerateFiles(e, "*", importSettings.CreateNewCategory_IncludeSubDirectories))
                 .Select(e => new FileInfo(e))
                 .Where(e => fileTypes.Contains(e.Extension.ToLowerInvariant()) && LastUse(e) >= oldestUse)
                 .GroupBy(e => e.FullName).Select(e => e.First())

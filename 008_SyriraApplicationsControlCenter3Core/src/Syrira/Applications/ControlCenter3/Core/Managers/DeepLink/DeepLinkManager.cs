@@ -127,36 +127,13 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.DeepLink
             var handed = forceRun ? new Dictionary<string, DateTime>() : HandedDocuments();
             var oldest = DateTime.UtcNow.AddDays(-RecentDocumentsDays);
             // Windows matches "*.doc" against ".docx" names too, so each file is taken once.
-            return WordDocumentPatterns.SelectMany(e => SafeEnumerateFiles(folder, e)).Distinct()
+            return WordDocumentPatterns.SelectMany(e => SyriraPathExtensions.SafeEnumerateFiles(folder, e)).Distinct()
                 .Select(e => new FileInfo(e))
                 .Where(e => e.LastWriteTimeUtc >= oldest && !e.Name.StartsWith("~$"))
                 .Where(e => { DateTime handedVersion; return !handed.TryGetValue(e.FullName, out handedVersion) || handedVersion != e.LastWriteTimeUtc; })
                 .OrderByDescending(e => e.LastWriteTimeUtc)
                 .Take(MostDocumentsPerRun)
                 .ToList();
-        }
-
-        /// <summary>
-        /// Files of the folder and its subfolders, skipping the subfolders it may not read.
-        /// </summary>
-        static IEnumerable<string> SafeEnumerateFiles(string folder, string pattern)
-        {
-            var files = new List<string>();
-            var folders = new Stack<string>(new[] { folder });
-            while (folders.Count > 0)
-            {
-                var current = folders.Pop();
-                try
-                {
-                    files.AddRange(Directory.GetFiles(current, pattern));
-                    foreach (var subfolder in Directory.GetDirectories(current))
-                        folders.Push(subfolder);
-                }
-                catch (UnauthorizedAccessException)
-                {
-                }
-            }
-            return files;
         }
 
         static Dictionary<string, DateTime> HandedDocuments()

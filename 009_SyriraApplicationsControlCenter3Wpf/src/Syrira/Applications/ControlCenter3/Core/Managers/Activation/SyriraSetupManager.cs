@@ -23,6 +23,12 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Activation
 
         #endregion Singleton
 
+        /// <summary>
+        /// The privacy-policy version the welcome step has the user agree to; the Preload controller
+        /// runs the deep link only for this version.
+        /// </summary>
+        private const int LatestPrivacyPolicyVersion = 20200406;
+
         #region Public interface
 
         public bool IsSyriraActivated()
@@ -31,8 +37,9 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Activation
         }
 
         /// <summary>
-        /// Call on the owner's UI thread. Marks Syrira activated, then syncs the corpus with the
-        /// selected languages on a pool thread and calls back on the owner's thread.
+        /// Call on the owner's UI thread. Marks Syrira activated and records the privacy policy the
+        /// welcome step had agreed to, then syncs the corpus with the selected languages on a pool
+        /// thread and calls back on the owner's thread.
         /// </summary>
         public void ActivateSyrira(Window owner, Action onActivated)
         {
@@ -40,6 +47,7 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Activation
             // the window.
             var master = ConfigManager.Instance.Master;
             master.Meta_IsSyriraActivated = true;
+            master.Meta_LastAgreedPrivacyPolicyVersion = LatestPrivacyPolicyVersion;
             ConfigManager.Instance.UpdateMaster(master);
 
             ThreadPool.QueueUserWorkItem(state =>

@@ -26,7 +26,10 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.SuggestionPresentor.S
 
         public double Font_FontSize_Wpf => Request.Font_FontSize_Wpf;
 
-        public string Font_FontName => Request.Font_FontName;
+        /// <summary>
+        /// The system's message font when the request names none.
+        /// </summary>
+        public string Font_FontName => string.IsNullOrEmpty(Request.Font_FontName) ? SystemFonts.MessageFontFamily.Source : Request.Font_FontName;
 
         public FlowDirection FlowDirection => Request.Content_IsRightToLeft ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
 
