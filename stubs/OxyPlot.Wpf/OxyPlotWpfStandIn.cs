@@ -61,6 +61,15 @@ namespace OxyPlot.Wpf
 	{
 		static readonly Brush ColumnFill = Brushes.SteelBlue;
 
+		/// <summary>
+		/// Inside a button of a wrap panel a chart is given only its header's width, so the stand-in
+		/// asks for a width of its own unless the view sets one.
+		/// </summary>
+		static Plot()
+		{
+			WidthProperty.OverrideMetadata(typeof(Plot), new FrameworkPropertyMetadata(300d));
+		}
+
 		public Collection<CategoryAxis> Axes { get; } = new Collection<CategoryAxis>();
 
 		public Collection<ColumnSeries> Series { get; } = new Collection<ColumnSeries>();

@@ -20,11 +20,13 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Graphing
         }
 
         /// <summary>
-        /// Seconds up to days, for how long ago something happened.
+        /// Minutes up to days, for how long ago something happened: under a minute reads as a
+        /// fraction of a minute.
         /// </summary>
         public static EncodedTimeValue EncodeTimeValueUpToDays(this double seconds)
         {
-            return Encode(seconds, TimeUnit.Days);
+            var encoded = Encode(seconds, TimeUnit.Days);
+            return encoded.Unit == TimeUnit.Seconds ? new EncodedTimeValue { TimeValue = seconds / SecondsInAMinute, Unit = TimeUnit.Minutes } : encoded;
         }
 
         static EncodedTimeValue Encode(double seconds, TimeUnit largestUnit)
