@@ -25,7 +25,7 @@ namespace Syrira.Tests.ControlCenterState
         }
 
         /// <summary>
-        /// The tray toggles the cached Anywhere section, reads it back, then saves it: the change
+        /// The tray toggles the cached Anywhere section, then saves it: the change
         /// reaches the subscribers on the caller's thread and a later start reads it from the file.
         /// </summary>
         [Fact]
