@@ -25,17 +25,16 @@ namespace Syrira.Applications.ControlCenter3.Core.Managers.Graphing
         /// </summary>
         public static EncodedTimeValue EncodeTimeValueUpToDays(this double seconds)
         {
-            var encoded = Encode(seconds, TimeUnit.Days);
-            return encoded.Unit == TimeUnit.Seconds ? new EncodedTimeValue { TimeValue = seconds / SecondsInAMinute, Unit = TimeUnit.Minutes } : encoded;
+            return Encode(seconds, TimeUnit.Days, TimeUnit.Minutes);
         }
 
-        static EncodedTimeValue Encode(double seconds, TimeUnit largestUnit)
+        static EncodedTimeValue Encode(double seconds, TimeUnit largestUnit, TimeUnit smallestUnit = TimeUnit.Seconds)
         {
             if (largestUnit >= TimeUnit.Days && seconds >= SecondsInADay)
                 return new EncodedTimeValue { TimeValue = seconds / SecondsInADay, Unit = TimeUnit.Days };
             if (seconds >= SecondsInAnHour)
                 return new EncodedTimeValue { TimeValue = seconds / SecondsInAnHour, Unit = TimeUnit.Hours };
-            if (seconds >= SecondsInAMinute)
+            if (seconds >= SecondsInAMinute || smallestUnit >= TimeUnit.Minutes)
                 return new EncodedTimeValue { TimeValue = seconds / SecondsInAMinute, Unit = TimeUnit.Minutes };
             return new EncodedTimeValue { TimeValue = seconds, Unit = TimeUnit.Seconds };
         }
