@@ -66,8 +66,8 @@ namespace TelnoRen
             t.Join(time);
             t.Abort();
 
-            // Gives the aborted thread a second to unwind before the caller reads shared data.
-            Thread.Sleep(1000);
+            // Waits for the aborted thread to unwind before the caller reads shared data.
+            t.Join();
         }
     }
 }

@@ -38,14 +38,21 @@ namespace TelnoRen
         private static void RefResolve()
         {
             // LiteDB is loaded from an embedded resource when normal assembly resolution fails, so
-            // it must be registered before any code touching LiteDB types runs.
+            // it must be registered before any code touching LiteDB types runs. Any other failed
+            // load is left to fail as usual.
             AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
             {
+                if (new System.Reflection.AssemblyName(args.Name).Name != "LiteDB")
+                    return null;
+
                 using (var stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("TelnoRen.LiteDB.dll"))
                 {
-                    byte[] buffer = new byte[stream.Length];
-                    stream.Read(buffer, 0, buffer.Length);
-                    return System.Reflection.Assembly.Load(buffer);
+                    if (stream == null)
+                        return null;
+
+                    var buffer = new System.IO.MemoryStream();
+                    stream.CopyTo(buffer);
+                    return System.Reflection.Assembly.Load(buffer.ToArray());
                 }
             };
         }
@@ -77,7 +84,13 @@ namespace TelnoRen
                             w = Helper._DepLDB.Instance.ATW(aID, lng, int.MaxValue);
                         });
 
-                        data.Feed(lng, aID, s, w);
+                        // A thread abort waits for a finally block to end, so a timeout never
+                        // stops the worker halfway through a feed.
+                        try { }
+                        finally
+                        {
+                            data.Feed(lng, aID, s, w);
+                        }
                     }
                 }
             }, TimeSpan.FromSeconds(180));
