@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using Syrira.Adapter.CentralWcfConnector.Clients;
 using Syrira.Applications.ControlCenter3.Core.Managers;
@@ -203,11 +204,12 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.B_Dashboard
 
         public void OnDemandRefresh()
         {
-            // The WCF call runs inside the dispatcher callback, so the UI thread waits for it.
-            W.CrossThreadExecute(() =>
+            // The WCF call runs on a worker thread, so the UI thread never waits for it; only the
+            // answer is handed to the dispatcher.
+            Task.Run(() =>
             {
                 var data = AdapterPeripheralsWcfClient.Instance.Data_TopLinkedCategories();
-                SyncLinkedCategories(data);
+                W.CrossThreadExecute(() => { SyncLinkedCategories(data); });
             });
         }
 

@@ -36,8 +36,8 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.B_Dashboard.C_Center
 
         void WireExternalTriggersToUpdateCenterCircle()
         {
-            // Personal statistics only touch the upper time element; the rank element waits for
-            // network or licensing events.
+            // Personal statistics touch the upper time element, and the user level in editions
+            // that show it; the rank element waits for network or licensing events.
             PersonalStatisticsManager.Instance.StatisticsUpdated += () => { W.CrossThreadExecute(SyncCenterCircle_UpperElement_TimeGained); };
 
 
@@ -45,6 +45,10 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.B_Dashboard.C_Center
             {
                 NetworkStatisticsManager.Instance.StatisticsUpdated += () => { W.CrossThreadExecute(SyncCenterCircle); };
                 SyriraLicensingManager.Instance.SyncedLicensingData += () => { W.CrossThreadExecute(SyncCenterCircle); };
+            }
+            else
+            {
+                PersonalStatisticsManager.Instance.StatisticsUpdated += () => { W.CrossThreadExecute(SyncCenterCircle_SyriraerLevel); };
             }
         }
 

@@ -173,9 +173,9 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.C_ProductivityMetric
 
             // A rank-1 user has no one ahead of them. Show the winner panel instead, but only when
             // at least one colleague exists to be ahead of.
+            W.MyOrganization_MyRank_RightRankData_MyRank_Winner_EntirePanel.Visibility = Visibility.Collapsed;
             if (Cached_RankingData.MyRank.Rank == 1)
             {
-                W.MyOrganization_MyRank_RightRankData_MyRank_Winner_EntirePanel.Visibility = Visibility.Collapsed;
                 if ( Cached_NetworkData!=null && Cached_NetworkData.ActiveUsers_Count>=2)
                 {
                     W.MyOrganization_MyRank_RightRankData_MyRank_Winner_EntirePanel.Visibility = Visibility.Visible;
@@ -302,6 +302,8 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.C_ProductivityMetric
             else
             {
                 W.MyOrganization_MyRank_RightGraph_ActiveRankValue.Text = "#{0}".SafeFormat(rankData.Rank);
+                W.MyOrganization_MyRank_RightGraph_TitleTextBox.Opacity = 1;
+                W.MyOrganization_MyRank_RightGraph_NoStatisticsToPresent_StackPanel.Visibility = Visibility.Collapsed;
 
                 var statisticsData = rankData.MonthlyStatistics
                      .OrderBy(e => e.Key)

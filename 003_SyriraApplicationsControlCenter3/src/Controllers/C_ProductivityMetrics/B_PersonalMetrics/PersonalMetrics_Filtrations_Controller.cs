@@ -52,7 +52,7 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.C_ProductivityMetric
                     Cached_ActiveLanguages.Clear();
 
                     var languageComboBox = W.PersonalMetrics_TopSelectors_Language_ComboBox;
-                    var bkpSelectedIndex = languageComboBox.SelectedIndex;
+                    var bkpSelectedLanguage = (languageComboBox.SelectedItem as ComboBoxItem)?.Tag as string;
                     languageComboBox.Items.Clear();
                     // The first item, with an empty tag, is the unfiltered "All Languages" choice
                     // at index 0.
@@ -62,12 +62,9 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.C_ProductivityMetric
                         languageComboBox.Items.Add(new ComboBoxItem() { Tag = lang, Content = lang.ConvertToFullNamedLanguage() });
                         Cached_ActiveLanguages.Add(lang);
                     }
-                    if (languageComboBox.SelectedIndex < newLanguages.SafeCount())
-                    {
-                        // The earlier index is restored, or index 0 if nothing was selected; since
-                        // the list was rebuilt, that index may now point to a different language.
-                        languageComboBox.SelectedIndex = System.Math.Max(0, bkpSelectedIndex);
-                    }
+                    // The earlier language is selected again at its new index, or "All Languages"
+                    // at index 0 when nothing or a language no longer listed was selected.
+                    languageComboBox.SelectedIndex = System.Math.Max(0, newLanguages.IndexOf(bkpSelectedLanguage) + 1);
                 });
                 IsUpdatingFiltrations = false;
             });

@@ -64,10 +64,19 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.D_PredictionProfile.
             W.PredictionProfile_CreatePredictionCategory_Finalization_ImportAsCategory_Button.Click +=
                 (sender, args) => StartImportCategory();
 
-            // Enter anywhere in the window starts an import, not only in the name box, so this
-            // fires whatever panel is showing.
-            W.PreviewKeyDown +=
-                (sender, args) => { if (args.Key == Key.Return) StartImportCategory(); };
+            var importButton = W.PredictionProfile_CreatePredictionCategory_Finalization_ImportAsCategory_Button;
+            // Enter anywhere in the finalization step starts an import, not only in the name box,
+            // but only while its import button shows and no import runs (the first progress
+            // report makes the button unclickable until the import ends). The key is then handled,
+            // so a focused import button doesn't click a second import.
+            W.PreviewKeyDown += (sender, args) =>
+            {
+                if (args.Key == Key.Return && importButton.IsVisible && importButton.IsHitTestVisible)
+                {
+                    args.Handled = true;
+                    StartImportCategory();
+                }
+            };
         }
 
         /// <summary>

@@ -38,6 +38,9 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.D_PredictionProfile.
 
         private void StartAnimation()
         {
+            // A tab switch changes IsVisible but leaves the panel's own Visibility at Visible, so
+            // a start can come while the chain still runs; a second chain is never added.
+            if (ShouldRun) return;
             ShouldRun = true;
             RecursiveScanningAnimation();
         }

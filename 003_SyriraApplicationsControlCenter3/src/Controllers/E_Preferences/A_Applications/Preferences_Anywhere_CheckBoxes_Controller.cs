@@ -39,11 +39,19 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.E_Preferences.A_Appl
         {
             ConfigManager.Instance.OnConfigUpdate_Anywhere += new Action<V2_Configuration_Anywhere>((anywhere) =>
             {
+                // All three values are read first: writing one checkbox saves the page's values
+                // into this same section.
                 var isEnabled = anywhere.Anywhere_IsSyriraAnywhereEnabled;
-                // Writing the checkbox only when the value differs avoids raising Checked or
+                var isAutoOnEnabled = anywhere.Anywhere_IsAutoOnEnabled;
+                var isDisabledInSelectedApplications = anywhere.Anywhere_DisableSyriraAnywhereInSelectedApplications;
+                // Writing a checkbox only when the value differs avoids raising Checked or
                 // Unchecked, which would otherwise save the configuration again.
                 if (W.Preferences_Applications_SyriraAnywhere_EnableAnywhere_CheckBox.IsChecked.Value != isEnabled)
                     W.Preferences_Applications_SyriraAnywhere_EnableAnywhere_CheckBox.IsChecked = isEnabled;
+                if (W.Preferences_Applications_SyriraAnywhere_AutoOnTechnology_CheckBox.IsChecked.Value != isAutoOnEnabled)
+                    W.Preferences_Applications_SyriraAnywhere_AutoOnTechnology_CheckBox.IsChecked = isAutoOnEnabled;
+                if (W.Preferences_Applications_SyriraAnywhere_DisableSyriraAnywhereInSelectedApplications_CheckBox.IsChecked.Value != isDisabledInSelectedApplications)
+                    W.Preferences_Applications_SyriraAnywhere_DisableSyriraAnywhereInSelectedApplications_CheckBox.IsChecked = isDisabledInSelectedApplications;
             });
         }
 

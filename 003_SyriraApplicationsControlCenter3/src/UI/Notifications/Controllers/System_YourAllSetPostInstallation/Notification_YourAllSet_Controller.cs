@@ -83,8 +83,8 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.Notifications.Controllers.Sys
                     W.YourAllSet_StartingProgressBar.Value = 0;
                 });
 
-                // 100 steps of 70 ms take about 7 seconds in total. The launch happens at step 51,
-                // roughly 3.5 seconds in.
+                // 100 steps of 70 ms take about 7 seconds in total, and up to 3 more while the
+                // launched window appears. The launch happens at step 51, roughly 3.5 seconds in.
                 for (int i = 1; i <= 100; i++)
                 {
                     if (i > 50 && started_telneren == false)
@@ -94,10 +94,14 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.Notifications.Controllers.Sys
                             // Any launch failure is swallowed and the flag is still set, so the
                             // bar keeps running, the launch is never retried, and the notification
                             // still closes.
-                            var process = SyriraExecutableLauncher.Instance.LaunchTelneRen();
-                            if (process != null)
+                            using (var process = SyriraExecutableLauncher.Instance.LaunchTelneRen())
                             {
-                                SetForegroundWindow(process.Handle);
+                                if (process != null)
+                                {
+                                    // The main window exists once the process first waits for input.
+                                    process.WaitForInputIdle(3000);
+                                    SetForegroundWindow(process.MainWindowHandle);
+                                }
                             }
                         }
                         catch { }
@@ -179,12 +183,15 @@ namespace Syrira.Applications.ControlCenter3.UI.UI.Notifications.Controllers.Sys
                             {
                                 // The "/w" argument is passed to the word processor's executable
                                 // unchanged.
-                                var process = Process.Start(wordExecutablePath, "/w");
-                                if (process != null)
+                                using (var process = Process.Start(wordExecutablePath, "/w"))
                                 {
-                                    // Reached only when Process.Start returned a process. Any
-                                    // exception from the start call is swallowed below.
-                                    SetForegroundWindow(process.Handle);
+                                    if (process != null)
+                                    {
+                                        // Reached only when Process.Start returned a process. Any
+                                        // exception from the start call is swallowed below.
+                                        process.WaitForInputIdle(3000);
+                                        SetForegroundWindow(process.MainWindowHandle);
+                                    }
                                 }
                             }
                             catch { }
