@@ -1,7 +1,7 @@
 using System.Windows;
+using System.Windows.Controls.Primitives;
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
 using Syrira.Applications.ControlCenter3.UI.Controllers._01_Tray;
-using Syrira.Applications.ControlCenter3.UI.UI.Controls;
 using Syrira.Data.ConfigurationDB;
 
 
@@ -107,7 +107,7 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.B_Dashboard
 
     public static class ToggleExtensions
     {
-        public static bool SmartSetValue(this ToggleSwitch toggle, bool value)
+        public static bool SmartSetValue(this ToggleButton toggle, bool value)
         {
             // Returns true only when the value changed. A toggle whose IsChecked is null is left
             // untouched and returns false.

@@ -1,6 +1,7 @@
 #region Usings
 
 using Syrira.Applications.ControlCenter3.Core.Managers.Configuration;
+using Syrira.Applications.ControlCenter3.UI.Controllers.B_Dashboard;
 using Syrira.Data.ConfigurationDB;
 using Syrira.Infra.CommonUtilities;
 
@@ -46,12 +47,9 @@ namespace Syrira.Applications.ControlCenter3.UI.Controllers.E_Preferences.A_Appl
                 var isDisabledInSelectedApplications = anywhere.Anywhere_DisableSyriraAnywhereInSelectedApplications;
                 // Writing a checkbox only when the value differs avoids raising Checked or
                 // Unchecked, which would otherwise save the configuration again.
-                if (W.Preferences_Applications_SyriraAnywhere_EnableAnywhere_CheckBox.IsChecked.Value != isEnabled)
-                    W.Preferences_Applications_SyriraAnywhere_EnableAnywhere_CheckBox.IsChecked = isEnabled;
-                if (W.Preferences_Applications_SyriraAnywhere_AutoOnTechnology_CheckBox.IsChecked.Value != isAutoOnEnabled)
-                    W.Preferences_Applications_SyriraAnywhere_AutoOnTechnology_CheckBox.IsChecked = isAutoOnEnabled;
-                if (W.Preferences_Applications_SyriraAnywhere_DisableSyriraAnywhereInSelectedApplications_CheckBox.IsChecked.Value != isDisabledInSelectedApplications)
-                    W.Preferences_Applications_SyriraAnywhere_DisableSyriraAnywhereInSelectedApplications_CheckBox.IsChecked = isDisabledInSelectedApplications;
+                W.Preferences_Applications_SyriraAnywhere_EnableAnywhere_CheckBox.SmartSetValue(isEnabled);
+                W.Preferences_Applications_SyriraAnywhere_AutoOnTechnology_CheckBox.SmartSetValue(isAutoOnEnabled);
+                W.Preferences_Applications_SyriraAnywhere_DisableSyriraAnywhereInSelectedApplications_CheckBox.SmartSetValue(isDisabledInSelectedApplications);
             });
         }
 
